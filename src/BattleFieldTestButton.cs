@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BattleFieldTestButton : MonoBehaviour
+{
+	public void pushButton()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class DnsData{
+	/// <summary>
+	/// Plain serializable holder for a host name.
+	/// </summary>
+	public string host;
+}

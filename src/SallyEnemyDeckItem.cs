@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SallyEnemyDeckItem : SallyDeckItem
+{
+	public void setupData( FixedEnemyTableData.Param i_CardData )
+	{
+	}
+}

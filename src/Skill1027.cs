@@ -1,0 +1,57 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Attack bonus is m_BaseRate times attack divided by (total mana of the selected cards + 1).
+/// </summary>
+public class Skill1027 : SkillATUp
+{
+	public float m_BaseRate;
+
+	public TargetSelectBase m_CalcSelector;
+
+	protected override void Start()
+	{
+		base.Start();
+		this.m_CalcSelector.skill = this;
+	}
+
+	protected override IEnumerator runImpl()
+	{
+		yield return base.StartCoroutine(this.m_CalcSelector.select());
+		yield return base.StartCoroutine(base.runImpl());
+		yield break;
+	}
+
+	protected override int skillNum
+	{
+		get
+		{
+			List<BattleChara> targetList = this.m_CalcSelector.getTargetList();
+			if (targetList == null)
+			{
+				return 0;
+			}
+			int num = 0;
+			for (int i = 0; i < targetList.Count; i++)
+			{
+				BattleChara battleChara = targetList[i];
+				if (battleChara.skillNative != null)
+				{
+					num += battleChara.skillNative.getManaCost();
+				}
+			}
+			// The +1 keeps the divisor at least 1, e.g. costs 2 and 3 at base rate 2 give attack *
+			// 2 / 6.
+			num++;
+			if (num <= 0)
+			{
+				num = 1;
+			}
+			float num2 = this.m_BaseRate / (float)num;
+			int num3 = (int)((float)this.actor.attack * num2);
+			return Mathf.Min(BattleDefine.ATTACK_MAX, num3);
+		}
+	}
+}
