@@ -1,7 +1,5 @@
 using UnityEngine;
-using ga.lwf;
 using calvonor.lwfEx;
-using calvonor.lwfEx.Extensions;
 
 /// <summary>
 /// Empty marker component. It is added to the win and lose message objects so they can be

@@ -19,7 +19,7 @@ public class HybridCardEffect : EffectBase
     public override void playEffect(string i_PlayLabel)
     {
         // Moves the movie into place before playing the label.
-        repositionMoveToLwf();
+        repositionMoveToLwf(0f, 0f);
 
         rootMovie.GotoAndPlay(i_PlayLabel);
     }

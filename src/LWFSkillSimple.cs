@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using calvonor.lwfEx;
-using ga.core.util;
 
 /// <summary>
 /// LWF skill effect that carries optional number effects and a sound effect, and keeps duplicate

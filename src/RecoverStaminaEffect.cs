@@ -1,7 +1,5 @@
 using UnityEngine;
-using ga.lwf;
 using calvonor.lwfEx;
-using calvonor.lwfEx.Extensions;
 
 /// <summary>
 /// Plays a stamina-recovery LWF movie. After "start" it branches to a message label chosen from how

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ga.core.util;
 using UnityEngine;
 using calvonor.lwfEx;
 
@@ -57,7 +56,7 @@ public class SkillAttack : SkillBase {
 		// 生死判定の作業
 		BattleDefine.Condition ret = target.damageTo( actor, damage );
 		// Cards left defeated or otherwise changed go to conditionActors for later handling.
-		if( ret != BattleDefine.Condition.Alive ) {
+		if( ret != BattleDefine.Condition.NONE ) {
 			battleController.conditionActors.Add( target );
 		}
 
