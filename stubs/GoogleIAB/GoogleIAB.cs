@@ -1,0 +1,80 @@
+// Stand-in for the Google in-app billing plugin's calls: a billing service that answers unpaid. Set-up and inventory succeed, a purchase is cancelled; only a test's own call makes one purchase succeed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+public static class GoogleIAB
+{
+	/// <summary>What the player owns and has not consumed, by product id.</summary>
+	static readonly Dictionary<string, GooglePurchase> s_Owned = new Dictionary<string, GooglePurchase>();
+	static bool s_NextPurchaseSucceeds;
+	static int s_OrderCount;
+
+	/// <summary>
+	/// For tests only: the next purchaseProduct is paid and succeeds. Nothing in the game or the
+	/// Player calls this, so every other purchase is cancelled.
+	/// </summary>
+	public static void TestSetNextPurchaseSucceeds()
+	{
+		s_NextPurchaseSucceeds = true;
+	}
+
+	public static void init(string publicKey)
+	{
+		GoogleIABManager.Send(() => GoogleIABManager.RaiseBillingSupported());
+	}
+
+	public static void unbindService()
+	{
+	}
+
+	/// <summary>Every product asked for is on sale; the purchases are those not yet consumed.</summary>
+	public static void queryInventory(string[] skus)
+	{
+		List<GooglePurchase> purchases = s_Owned.Values.ToList();
+		List<GoogleSkuInfo> products = skus.Select(sku => new GoogleSkuInfo { productId = sku }).ToList();
+		GoogleIABManager.Send(() => GoogleIABManager.RaiseQueryInventorySucceeded(purchases, products));
+	}
+
+	public static void purchaseProduct(string sku, string developerPayload)
+	{
+		if (!s_NextPurchaseSucceeds)
+		{
+			// The player leaves the payment screen without paying.
+			GoogleIABManager.Send(() => GoogleIABManager.RaisePurchaseFailed("User canceled.", -1005));
+			return;
+		}
+		s_NextPurchaseSucceeds = false;
+
+		s_OrderCount++;
+		GooglePurchase purchase = new GooglePurchase();
+		purchase.productId = sku;
+		purchase.orderId = "test-order." + s_OrderCount;
+		purchase.originalJson = JsonSerializer.Serialize(new Dictionary<string, object>
+		{
+			{ "orderId", purchase.orderId },
+			{ "productId", sku },
+			{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
+			{ "purchaseState", 0 },
+			{ "developerPayload", developerPayload },
+			{ "purchaseToken", Guid.NewGuid().ToString("N") },
+		});
+		// Nothing signs a test's purchase.
+		purchase.signature = "";
+		s_Owned[sku] = purchase;
+		GoogleIABManager.Send(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
+	}
+
+	public static void consumeProduct(string sku)
+	{
+		GooglePurchase purchase;
+		if (!s_Owned.TryGetValue(sku, out purchase))
+		{
+			GoogleIABManager.Send(() => GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned: " + sku));
+			return;
+		}
+		s_Owned.Remove(sku);
+		GoogleIABManager.Send(() => GoogleIABManager.RaiseConsumePurchaseSucceeded(purchase));
+	}
+}
