@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ga.api.farm;
 
 public class BlockObject : MonoBehaviour {
 
