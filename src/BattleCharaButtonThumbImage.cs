@@ -31,8 +31,8 @@ public class BattleCharaButtonThumbImage : MonoBehaviour
 
 	public void resetActivateIcon()
 	{
-		// Conditions other than NORMAL and DEAD leave the icon's active state unchanged.
-		if (m_Chara.condition == BattleDefine.Condition.NORMAL)
+		// Conditions other than NONE and DEAD leave the icon's active state unchanged.
+		if (m_Chara.condition == BattleDefine.Condition.NONE)
 		{
 			charaThumbImage.gameObject.SetActive(true);
 		}

@@ -50,7 +50,7 @@ public class BattleData : calvonor.SingletonMono<BattleData> {
 	//クエスト途中データが存在するかどうか
 	public bool isSaveExist {
 		get {
-			if (saveData.state == BattleDefine.SaveStatus.NOT_SAVED) {
+			if (saveData.state == (int)BattleDefine.SavePoint.NONE) {
 				return false;
 			} else {
 				return true;
@@ -60,7 +60,7 @@ public class BattleData : calvonor.SingletonMono<BattleData> {
 	//クエスト途中シードが存在するかどうか
 	public bool isSaveSeed {
 		get {
-			if (saveData.state == BattleDefine.SaveStatus.NOT_SAVED || saveData.state == BattleDefine.SaveStatus.SEED) {
+			if (saveData.state == (int)BattleDefine.SavePoint.NONE || saveData.state == (int)BattleDefine.SavePoint.SELECT_GAME) {
 				return false;
 			} else {
 				return true;
@@ -70,7 +70,7 @@ public class BattleData : calvonor.SingletonMono<BattleData> {
 	//クエスト途中データで続きをプレイする状態
 	public bool isRestoreSave {
 		get {
-			if (saveData.state == BattleDefine.SaveStatus.AFTER || saveData.state == BattleDefine.SaveStatus.STARTED) {
+			if (saveData.state == (int)BattleDefine.SavePoint.SELECT_ACTION || saveData.state == (int)BattleDefine.SavePoint.START_TURN) {
 				return true;
 			} else {
 				return false;

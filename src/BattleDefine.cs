@@ -123,6 +123,7 @@ public static class BattleDefine
 		START_TURN,
 		SELECT_ACTION,
 		/// <summary>
+		/// The stage is chosen (BattleMapConfirmSally) and the enemy deck saved; no seed yet.
 		/// save() has no case for this point: it stores only the state, random count and whatever
 		/// was saved earlier.
 		/// </summary>

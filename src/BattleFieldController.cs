@@ -131,7 +131,7 @@ public class BattleFieldController : MonoBehaviour
 			l_BattleData.setupBattle();
 		}
 	    
-		FixedBattleAreaData.Param l_AreaData = FixedData.instance_.worldData.findFromWorldId(l_BattleData.worldId).areaTableEntity.findFromAreaId(l_BattleData.areaId);
+		FixedBattleAreaData.Param l_AreaData = FixedData.instance.worldData.findFromWorldId(l_BattleData.worldId).areaTableEntity.findFromAreaId(l_BattleData.areaId);
 		yield return StartCoroutine(m_BattleFieldBg.loadBattleFieldBgImage(l_AreaData.bgId));
 		yield return StartCoroutine(m_SoundPlayer.setup(l_AreaData.bgm, GlobalDefine.Scene.BATTLE_FIELD));
 		

@@ -258,12 +258,12 @@ public class BattleMapConfirmSally : ScreenBase
 
         BattleSaveData battleSave = calvonor.SingletonMono<BattleData>.instance.saveData;
         battleSave.turnLimit = calvonor.SingletonMono<BattleData>.instance.turnLimitation;
-        battleSave.state = (int)StateMachine.eState.BATTLE_MAIN;
+        battleSave.state = (int)BattleDefine.SavePoint.SELECT_GAME;
         battleSave.disabledCards = calvonor.SingletonMono<BattleData>.instance.disabledCards;
         battleSave.save();
 
         //シーン読み込み(ロード画面を挟む)
-        calvonor.SingletonMono<ApplicationWrapper>.instance.loadLevelWithFadeOut(GlobalDefine.Scene.BATTLE_FIELD, (int)GlobalDefine.WaitLoadFade.BattleField, false);
+        calvonor.SingletonMono<ApplicationWrapper>.instance.loadLevelWithFadeOut(GlobalDefine.Scene.BATTLE_FIELD, (int)GlobalDefine.CameraDepth.UI_1_AFTER, false);
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GlobalDefine;
 using Kayac.Lobi.SDK;
 
 /// <summary>
@@ -200,7 +199,7 @@ public class PhaseGameResult : BattlePhase
 			}
 		}
 
-		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestBattleResult(battleData.worldId, battleData.areaId, battleData.stageId, req));
+		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestBattleResult(battleData.worldId, battleData.areaId, battleData.stageId, req, null));
 	}
 
 	/// <summary>

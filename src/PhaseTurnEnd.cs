@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GlobalDefine;
 
 /// <summary>
 /// End of every action: passives, stacks and conditions, result check, promotion effects, stalemate

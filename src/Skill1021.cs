@@ -130,7 +130,7 @@ public class Skill1021 : SkillBase
 	{
 		BattleDefine.Condition condition = target.damageTo(this.actor, damage);
 		// Any non-active result is queued for condition handling.
-		if (condition != BattleDefine.Condition.ACTIVE)
+		if (condition != BattleDefine.Condition.NONE)
 		{
 			this.battleController.conditionActors.Add(target);
 		}

@@ -157,7 +157,7 @@ public class SkillOnceDamage : SkillBase {
 			if ( !target.isExists ) {
 				continue;
 			}
-			if ( condition != BattleDefine.Condition.Normal ) {
+			if ( condition != BattleDefine.Condition.NONE ) {
 				battleController.conditionActors.Add( target );
 			}
 		}
