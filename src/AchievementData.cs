@@ -392,7 +392,7 @@ public class CharaListSettingsData {
 	public int sortType;
 
 	public CharaListSettingsData() {
-		sortType = (int)calvonor.CharaSortType.RARITY_D;
+		sortType = (int)GlobalDefine.SortType.RARITY;
 	}
 
 } // CharaListSettingsData

@@ -207,7 +207,7 @@ public class AssetBundleDownLoader : MonoBehaviour
 		//アセットバンドルロードチェック
 		string bundleName = Path.GetFileNameWithoutExtension(fileName);
 		// Reloading the saved file confirms that it is a usable bundle and not just bytes on disk.
-		AssetBundleRef bundle = new AssetBundleRef(GlobalDefine.dlcLoadPath, bundleName, loadAssetTimeOut: 30.0f);
+		AssetBundleRef bundle = new AssetBundleRef(GlobalDefine.dlcLoadPath, bundleName, timeout: 30.0f);
 
 		//アセットバンドルがロード出来るか
 		if(!bundle.isExistLocalFile())

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ga.rumble.CardUtil;
 
 /// <summary>
 /// Plays the level-up effect at this icon's position. The effect object is paired with this icon by

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ga.PopupManager;
 
 /// <summary>
 /// Runs the reward sequence in a fixed order: lost cards, then user exp, then card exp, then items,

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ga.rumble.CardUtil;
 
 /// <summary>
 /// Shows the win or lose message and waits for Next. A draw shows no message, but it still waits

@@ -231,7 +231,7 @@ public class CharaEditDeckScreen : ScreenBase
         req.decks = calvonor.SingletonMono<ServerData>.instance.userDeckData.getDbDeckData();
         // The selected deck is sent as last used, so setUp reopens it next time.
         req.last_used_deck_id = selectDeckNumber;
-		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestDeckEdit(req));
+		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestDeckEdit(req, null));
 
         // When the request raised a dialog, the action is skipped and the screen stays open.
         if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose) {

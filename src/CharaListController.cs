@@ -182,9 +182,9 @@ public class CharaListController : MonoBehaviour
 				card.exp = cardBook.maxExp;
 			}
 
-			// Cards in the Unit category and cards not yet released are left out of the
+			// Pest cards and cards not yet released are left out of the
 			// collection.
-			if ( card.cardCategoryType == GlobalDefine.CardCategory.Unit )
+			if ( card.cardCategoryType == (int)GlobalDefine.CardCategoryType.PEST )
 				continue;
 			if ( !userParam[ param_iter ].isReleased )
 				continue;

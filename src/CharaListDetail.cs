@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using brameVo;
 
 /// <summary>
 /// キャラ詳細画面のController.
@@ -307,7 +306,7 @@ public class CharaListDetail : MonoBehaviour
 		CardLockAPI.Request req = new CardLockAPI.Request();
 		// The request sends only this card's unique id as a one-item array.
 		req.cards = new string[]{ m_SelectCardData.uniqueId };
-		yield return StartCoroutine( WebAPI.instance.requestCardLock( req ) );
+		yield return StartCoroutine( WebAPI.instance.requestCardLock( req, null ) );
 		
 		// When the request's dialog is disposed, the method returns early and instantTween stays
 		// true.
@@ -325,7 +324,7 @@ public class CharaListDetail : MonoBehaviour
 	private IEnumerator requestCardUnLock() {
 		CardUnlockAPI.Request req = new CardUnlockAPI.Request();
 		req.cards = new string[]{ m_SelectCardData.uniqueId };
-		yield return StartCoroutine( WebAPI.instance.requestCardUnlock( req ) );
+		yield return StartCoroutine( WebAPI.instance.requestCardUnlock( req, null ) );
 		
 		if( WebAPI.instance.pushDialogDispose ) {
 			yield break;

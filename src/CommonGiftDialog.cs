@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using calvonor;
-using ga.api.item;
 
 /// <summary>
 /// 共通ギフト画面クラス

@@ -140,7 +140,7 @@ public class FooterNotification : MonoBehaviour
          
          // Rewards already received never raise the badge. Any other state goes on to the level
          // check.
-         if(cardBookData.rewardState == GlobalDefine.CollectionRewardState.RECEIVED){
+         if(cardBookData.rewardState == (int)GlobalDefine.CardBookRewardState.DONE){
             continue;
          }
          

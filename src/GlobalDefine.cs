@@ -325,6 +325,27 @@ public static class GlobalDefine
 	}
 
 	/// <summary>
+	/// 図鑑報酬の受け取り状態 (CardBookData.rewardState)
+	/// </summary>
+	public enum CardBookRewardState
+	{
+		DONE = 2,
+	}
+
+	/// <summary>
+	/// ガチャの種類 (GachaController.StartGacha の i_GachaType); 10 以上は11連
+	/// </summary>
+	public static class GachaPatternType
+	{
+		public const int SINGLE      = 1;
+		public const int SINGLE_SEED = 2;
+		public const int FREE        = 3;
+		public const int FREE_SEED   = 4;
+		public const int MULTI       = 11;
+		public const int MULTI_SEED  = 12;
+	}
+
+	/// <summary>
 	/// カード属性
 	/// </summary>
 	public enum CardColor

@@ -102,7 +102,7 @@ public class HomeMissionListScreen : ScreenBase
 		showList ();
 		
 		// Footer message controller.
-		FooterMessageController footerMessageCtrl = m_Footer.footerMessage;
+		HelpMessage footerMessageCtrl = m_Footer.footerMessage;
 		// The footer message is loaded by its key.
 		footerMessageCtrl.loadMessage("MSG_FOOTER_HOME_MISSION");
 	}

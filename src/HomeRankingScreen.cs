@@ -86,7 +86,7 @@ public class HomeRankingScreen : ScreenBase {
 		rankingView.scrollview.MoveRelative (Vector3.zero);
 		
 		// Footer message controller.
-		FooterMessageController footerMessageCtrl = m_Footer.footerMessage;
+		HelpMessage footerMessageCtrl = m_Footer.footerMessage;
 		// Ranking footer message.
 		footerMessageCtrl.loadMessage("MSG_FOOTER_HOME_RANKING");
 	}

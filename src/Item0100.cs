@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 
 /// <summary>
 /// Item 100 is kept in the shared server item dictionary under its own ID, so every instance reads

@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 
 /// <summary>
 /// Item 200 is stored in the shared server item dictionary, the same way item 100 is.

@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 
 /// <summary>
 /// The count for this item comes straight from userData.cardCap, not from the item dictionary.

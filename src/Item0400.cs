@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 
 /// <summary>
 /// The count comes from userData.recoverySlotCap rather than the item dictionary.

@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 
 /// <summary>
 /// アイテム：水

@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 using calvonor;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using RISE;
 using calvonor;
 
 /// <summary>

@@ -12,15 +12,15 @@ public class ItemIconLoader : MonoBehaviour {
 	public void loadIcon(UISprite i_Icon, int i_CategoryId, int i_ItemId)
 	{
 		i_Icon.gameObject.SetActive(true);
-		// Only medicine, fertilizer, seed and chara categories have icons; any other category
+		// Only gem, item, seed and card categories have icons; any other category
 		// hides the sprite.
-		switch ((InventoryManager.CategoryType)i_CategoryId)
+		switch ((GlobalDefine.CategoryType)i_CategoryId)
 		{
-		case InventoryManager.CategoryType.Medicine:
-		case InventoryManager.CategoryType.Fertilizer:
+		case GlobalDefine.CategoryType.GEM:
+		case GlobalDefine.CategoryType.ITEM:
 			loadItemIcon(i_Icon, i_CategoryId, i_ItemId);	break;
-		case InventoryManager.CategoryType.Seed: loadSeedIcon(i_Icon, i_ItemId);	break;
-		case InventoryManager.CategoryType.Chara: loadCharaIcon(i_Icon, i_ItemId);	break;
+		case GlobalDefine.CategoryType.SEED: loadSeedIcon(i_Icon, i_ItemId);	break;
+		case GlobalDefine.CategoryType.CARD: loadCharaIcon(i_Icon, i_ItemId);	break;
 		default: i_Icon.gameObject.SetActive(false);	break;
 		}
 	}

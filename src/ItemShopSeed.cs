@@ -1,4 +1,4 @@
-using RISE;
+using UnityEngine;
 /// <summary>
 /// アイテムの種
 /// </summary>

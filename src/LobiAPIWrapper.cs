@@ -44,7 +44,7 @@ public class LobiAPIWrapper : MonoBehaviour
     {
         // Called when the player quits after an error: leaves the current flow for the title
         // scene.
-        calvonor.SingletonMono<ApplicationWrapper>.instance.loadLevelWithFadeOut(GlobalDefine.Scene.TITLE, GlobalDefine.Titlecall.CONTINUE, true);
+        calvonor.SingletonMono<ApplicationWrapper>.instance.loadLevelWithFadeOut(GlobalDefine.Scene.TITLE, (int)GlobalDefine.CameraDepth.LWF_1_AFTER, true);
     }
 
     protected void resetDialogState()

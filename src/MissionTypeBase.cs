@@ -1,4 +1,3 @@
-using RISE;
 using UnityEngine;
 using calvonor;
 

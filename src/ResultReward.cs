@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ga.rumble.CardUtil;
 
 /// <summary>
 /// Builds the battle reward and the resulting exp growth. runRewardCheck must be called before

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ga.rumble.CardUtil;
 
 /// <summary>
 /// Fills up to four slots in this order: manure, water, then drop items. More than four entries
@@ -34,20 +33,20 @@ public class RewardItemViewController : MonoBehaviour {
         if (reward.manure > 0)
         {
             // The fixed ids 600 and 500 are used here for manure and water.
-            m_BattleResultItemIconArray[j].setUp(calvonor.rumble.enumdata.BattleRewardShop.item, 600, reward.manure);
+            m_BattleResultItemIconArray[j].setUp((int)GlobalDefine.CategoryType.ITEM, 600, reward.manure);
             j++;
         }
 
         if (reward.water > 0)
         {
-            m_BattleResultItemIconArray[j].setUp(calvonor.rumble.enumdata.BattleRewardShop.item, 500, reward.water);
+            m_BattleResultItemIconArray[j].setUp((int)GlobalDefine.CategoryType.ITEM, 500, reward.water);
             j++;
         }
 
         // [Item]
         foreach (ResultReward.DropItem dropItems in reward.dropItemList)
         {
-            m_BattleResultItemIconArray[j].setUp(calvonor.rumble.enumdata.BattleRewardShop.item,dropItems.itemId, dropItems.val);
+            m_BattleResultItemIconArray[j].setUp((int)GlobalDefine.CategoryType.ITEM,dropItems.itemId, dropItems.val);
             j++;
         }
     }

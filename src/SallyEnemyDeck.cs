@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using NSRUIValidator;
 
 /// <summary>
 /// Shows the enemy leader and deck name for the selected stage.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using NSRUIValidator;
 
 /// <summary>
 /// One deck page: its name, number, card slots and edit button.

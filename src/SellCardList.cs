@@ -210,7 +210,7 @@ public class SellCardList : MonoBehaviour
 
         req.sell_card_ids = idList.ToArray();
 
-        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardSell(req));
+        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardSell(req, null));
 
         // On a server error dialog the effect is not played and the list is left unchanged.
         if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose)

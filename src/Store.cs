@@ -56,7 +56,7 @@ public class Store : SingletonMono<Store> {
 			isDone = true;
 			yield break;
 		}
-		yield return StartCoroutine(LoadingIcon.instance.showConnecting());
+		LoadingIcon.instance.showConnecting();
 		setupImpl();
 		while (!isDone) yield return 0;
 		LoadingIcon.instance.hideConnecting();
@@ -102,7 +102,7 @@ public class Store : SingletonMono<Store> {
 		}
 		isDone = false;
 		retryCounter = 0;
-		yield return StartCoroutine(LoadingIcon.instance.showConnecting());
+		LoadingIcon.instance.showConnecting();
 		requestProductsImpl();
 		while (!isDone) yield return 0;
 		LoadingIcon.instance.hideConnecting();

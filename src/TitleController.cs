@@ -35,12 +35,12 @@ public class TitleController : MonoBehaviour
 		fade.show( 1.0f, true );
 
 		//通信に失敗したらAPIを撃つ前に
-		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestDnsHost());
+		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestDnsHost(null));
 		// Each request ends startup early if it left an error dialog open.
 		if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose)
 			yield break;
 		//APIを撃つ(TitleTop)
-		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestTitleTop());
+		yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestTitleTop(null));
 		if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose)
 			yield break;
 

@@ -148,7 +148,7 @@ public class TitleTopScreen : ScreenBase
 		UserRegistAPI.Request req = new UserRegistAPI.Request();
 		req.name = defaultName;
 		req.platform = GlobalDefine.platformId;
-		yield return StartCoroutine(WebAPI.instance.requestUserRegist(req));
+		yield return StartCoroutine(WebAPI.instance.requestUserRegist(req, null));
 		if (!WebAPI.instance.pushDialogDispose)
 		{
 			BattleData.instance.saveData.reset();
@@ -346,7 +346,7 @@ public class TitleTopScreen : ScreenBase
 	/// <returns></returns>
 	private IEnumerator requestHomeTop()
 	{
-		yield return StartCoroutine(WebAPI.instance.requestHomeTop());
+		yield return StartCoroutine(WebAPI.instance.requestHomeTop(null));
 	}
 
 	/// <summary>
@@ -366,7 +366,7 @@ public class TitleTopScreen : ScreenBase
 	/// </summary>
 	private IEnumerator requestFarmTop()
 	{
-		yield return StartCoroutine(WebAPI.instance.requestFarmTop());
+		yield return StartCoroutine(WebAPI.instance.requestFarmTop(null));
 	}
 
 	/// <summary>
@@ -374,7 +374,7 @@ public class TitleTopScreen : ScreenBase
 	/// </summary>
 	private IEnumerator requestCardTop()
 	{
-		yield return StartCoroutine(WebAPI.instance.requestCardTop());
+		yield return StartCoroutine(WebAPI.instance.requestCardTop(null));
 	}
 
 	/// <summary>
@@ -382,7 +382,7 @@ public class TitleTopScreen : ScreenBase
 	/// </summary>
 	private IEnumerator requestQuestTop()
 	{
-		yield return StartCoroutine(WebAPI.instance.requestQuestTop());
+		yield return StartCoroutine(WebAPI.instance.requestQuestTop(null));
 	}
 	
 	/// <summary>

@@ -71,7 +71,7 @@ public class TutorialController : MonoBehaviour {
 		
 		// If the nickname bit is not yet set in the progress flags, the name dialog comes first
 		// and the tutorial starts later from outside; otherwise it starts straight away.
-		if( ( serverData.userData.tutorialProgress & (int)TutorialBitFlag.NickName ) == 0 ) {
+		if( ( serverData.userData.tutorialProgress & (int)Tutorial.State.CREATE ) == 0 ) {
 			SingletonMono<Fade>.instance.startFadeIn(
 				Color.black,
 				null
@@ -151,7 +151,7 @@ public class TutorialController : MonoBehaviour {
 		if( !SingletonMono<WebAPI>.instance.pushDialogDispose ) {
 			SingletonMono<ApplicationWrapper>.instance.loadLevelWithFadeOut(
 				GlobalDefine.Scene.FARM,
-				(int)FarmTagID.TutorialEnd,
+				(int)GlobalDefine.CameraDepth.LWF_1_AFTER,
 				false
 			);
 		}

@@ -239,7 +239,7 @@ public class WebAPIDebug : MonoBehaviour
 		param.is_achieved_kill_all = false;
 		param.is_achieved_kill_king = true;
 		param.is_achieved_capture = false;
-		param.battle_result = (int)DbEnum.BATTLE_RESULT.WIN;
+		param.battle_result = (int)BattleDefine.Result.WIN;
 		param.use_deck_id = 0;
 		param.user_exp = 50;
 		param.is_level_upped = true;
@@ -249,9 +249,9 @@ public class WebAPIDebug : MonoBehaviour
 		};
 
 		var itemList = new System.Collections.Generic.List<HttpItemData>();
-		itemList.Add(new HttpItemData(HttpItemData.Type.ITEM, 500, 100));
-		itemList.Add(new HttpItemData(HttpItemData.Type.ITEM, 600, 50));
-		itemList.Add(new HttpItemData(HttpItemData.Type.SEED, Tutorial.SEED_ID, 1));
+		itemList.Add(new HttpItemData((int)GlobalDefine.CategoryType.ITEM, 500, 100));
+		itemList.Add(new HttpItemData((int)GlobalDefine.CategoryType.ITEM, 600, 50));
+		itemList.Add(new HttpItemData((int)GlobalDefine.CategoryType.SEED, Tutorial.SEED_ID, 1));
 		param.items = itemList.ToArray();
 		
 		System.Collections.Generic.List<BattleResultAPI.CardExp> card_exps = new System.Collections.Generic.List<BattleResultAPI.CardExp>();
@@ -273,7 +273,7 @@ public class WebAPIDebug : MonoBehaviour
 	public void onShopBuyItem()
 	{
 		var param = new ShopBuyItemAPI.Request();
-		param.item = new HttpItemData(HttpItemData.Type.SEED, 14000, 1);
+		param.item = new HttpItemData((int)GlobalDefine.CategoryType.SEED, 14000, 1);
 		param.price = 0;
 
 		StartCoroutine(webAPI.requestShopBuyItem(0, param, null));
@@ -307,13 +307,13 @@ public class WebAPIDebug : MonoBehaviour
 		// A random id means repeated presses are unlikely to reach the same mission.
 		param.achievements_per[0].mission_entity_id = UnityEngine.Random.Range(1, 10000);
 		var presentlist = new System.Collections.Generic.List<MissionAchieveAPI.Present>();
-		presentlist.Add(new MissionAchieveAPI.Present("ジェム", "げっと", (int)HttpItemData.Type.GEM, 100, 10));
-		presentlist.Add(new MissionAchieveAPI.Present("成長促進剤", "げっと", (int)HttpItemData.Type.ITEM, 100, 10));
-		presentlist.Add(new MissionAchieveAPI.Present("回復促進剤", "げっと", (int)HttpItemData.Type.ITEM, 200, 10));
-		presentlist.Add(new MissionAchieveAPI.Present("カード枠", "げっと", (int)HttpItemData.Type.ITEM, 300, 5));
-		presentlist.Add(new MissionAchieveAPI.Present("水", "げっと", (int)HttpItemData.Type.ITEM, 500, 100));
-		presentlist.Add(new MissionAchieveAPI.Present("肥料", "げっと", (int)HttpItemData.Type.ITEM, 600, 200));
-		presentlist.Add(new MissionAchieveAPI.Present("種", "げっと", (int)HttpItemData.Type.SEED, 29901, 1));
+		presentlist.Add(new MissionAchieveAPI.Present("ジェム", "げっと", (int)GlobalDefine.CategoryType.GEM, 100, 10));
+		presentlist.Add(new MissionAchieveAPI.Present("成長促進剤", "げっと", (int)GlobalDefine.CategoryType.ITEM, 100, 10));
+		presentlist.Add(new MissionAchieveAPI.Present("回復促進剤", "げっと", (int)GlobalDefine.CategoryType.ITEM, 200, 10));
+		presentlist.Add(new MissionAchieveAPI.Present("カード枠", "げっと", (int)GlobalDefine.CategoryType.ITEM, 300, 5));
+		presentlist.Add(new MissionAchieveAPI.Present("水", "げっと", (int)GlobalDefine.CategoryType.ITEM, 500, 100));
+		presentlist.Add(new MissionAchieveAPI.Present("肥料", "げっと", (int)GlobalDefine.CategoryType.ITEM, 600, 200));
+		presentlist.Add(new MissionAchieveAPI.Present("種", "げっと", (int)GlobalDefine.CategoryType.SEED, 29901, 1));
 		param.achievements_per[0].presents = presentlist.ToArray();
 
 		StartCoroutine(webAPI.requestMissionAchieve(param, null));

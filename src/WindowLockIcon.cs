@@ -57,7 +57,7 @@ public class WindowLockIcon : MonoBehaviour
         req.cards = new string[1];
         req.cards[0] = m_MyWindow.cardData.uniqueId;
 
-        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardLock(req));
+        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardLock(req, null));
 
         // On an error dialog the toggle is not reverted and stays in its flipped state.
         if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose)
@@ -75,7 +75,7 @@ public class WindowLockIcon : MonoBehaviour
         req.cards = new string[1];
         req.cards[0] = m_MyWindow.cardData.uniqueId;
 
-        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardUnlock(req));
+        yield return StartCoroutine(calvonor.SingletonMono<WebAPI>.instance.requestCardUnlock(req, null));
 
         if (calvonor.SingletonMono<WebAPI>.instance.pushDialogDispose)
         {

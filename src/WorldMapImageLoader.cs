@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using gamesystem;
 
 // ＤＬＣからワールドマップ画像をLoad
 public class WorldMapImageLoader : MonoBehaviour
