@@ -188,7 +188,10 @@ namespace UnityEngine
                 object v;
                 try { v = f.GetValue(c); } catch { continue; }
                 if (v != null && !(v is Object uo && !uo)) continue;
-                var blank = BlankFor(f.FieldType, f.Name, c.gameObject, depth);
+                // A text the missing prefab would hold (e.g. an animation's texture path) is a blank named after its field.
+                var blank = f.FieldType == typeof(string) && f.DeclaringType.Assembly.GetName().Name == "Assembly-CSharp"
+                    ? (f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name)
+                    : BlankFor(f.FieldType, f.Name, c.gameObject, depth);
                 if (blank != null) f.SetValue(c, blank);
             }
         }
