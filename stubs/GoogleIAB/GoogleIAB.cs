@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json;
 
 public static class GoogleIAB
@@ -60,8 +62,11 @@ public static class GoogleIAB
 			{ "developerPayload", developerPayload },
 			{ "purchaseToken", Guid.NewGuid().ToString("N") },
 		});
-		// Nothing signs a test's purchase.
-		purchase.signature = "";
+		// Signed with the billing stand-in's key, as the server stand-in checks (HMAC-SHA256, Base64).
+		using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes("billing-stand-in")))
+		{
+			purchase.signature = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(purchase.originalJson)));
+		}
 		s_Owned[sku] = purchase;
 		GoogleIABManager.Send(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
 	}

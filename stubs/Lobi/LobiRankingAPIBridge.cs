@@ -27,6 +27,9 @@ namespace Kayac.Lobi.SDK
 			public long score;
 		}
 
+		/// <summary>Added to this device's clock for the days and weeks of sent scores (a test may send a score as of last week).</summary>
+		public static TimeSpan ClockOffset = TimeSpan.Zero;
+
 		/// <summary>The scores sent to each ranking, kept for the life of the process.</summary>
 		static readonly Dictionary<string, List<SentScore>> s_Scores = new Dictionary<string, List<SentScore>>();
 
@@ -38,7 +41,7 @@ namespace Kayac.Lobi.SDK
 				sent = new List<SentScore>();
 				s_Scores[rankingId] = sent;
 			}
-			sent.Add(new SentScore { sentAt = DateTime.Now, score = score });
+			sent.Add(new SentScore { sentAt = DateTime.Now + ClockOffset, score = score });
 
 			var answer = new Dictionary<string, object>
 			{
@@ -55,7 +58,7 @@ namespace Kayac.Lobi.SDK
 		/// </summary>
 		public static void GetRanking(string gameObjectName, string callbackMethodName, string rankingId, RankingRange range, RankingCursorOrigin origin, int cursor, int limit)
 		{
-			long? best = BestScore(rankingId, range, DateTime.Now);
+			long? best = BestScore(rankingId, range, DateTime.Now + ClockOffset);
 
 			var self = new Dictionary<string, object>
 			{

@@ -1,6 +1,7 @@
 // Stand-in for the NGUI interface library: EventDelegate, the callback lists that buttons, toggles, sliders and tweens run.
 using System.Collections.Generic;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();

@@ -1,5 +1,6 @@
 // Stand-in for the NGUI interface library: UICamera, which turns the Player's touches (Tap, Drag, Type) into NGUI's messages and tells what a player sees (Describe).
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -120,11 +121,15 @@ public class UICamera : MonoBehaviour
         hoveredObject = null;
     }
 
-    // Types text into the input on the object and submits it.
+    // Types text into the input on the object and submits it. On a slider the text is a number
+    // from 0 to 1: where the thumb is dragged to.
     public static void Type(GameObject input, string text)
     {
         if (!Touchable(input)) return;
         UIInput field = NGUITools.Existing<UIInput>(input);
+        UISlider slider = NGUITools.Existing<UISlider>(input);
+        float v;
+        if (field == null && slider != null && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out v)) slider.value = v;
         if (field == null) return;
         Tap(input);
         field.value = text;
@@ -145,6 +150,8 @@ public class UICamera : MonoBehaviour
             if (t.enabled && t.mainTexture != null && !string.IsNullOrEmpty(t.mainTexture.name)) parts.Add(t.mainTexture.name);
         foreach (UIInput i in go.GetComponents<UIInput>())
             parts.Add(i.value);
+        foreach (UISlider sl in go.GetComponents<UISlider>())
+            if (!(sl is UIScrollBar)) parts.Add("[slider " + sl.value.ToString("0.##", CultureInfo.InvariantCulture) + "]");
         if (go.GetComponents<UIButton>().Length > 0)
             parts.Add(Touchable(go) ? "[button]" : "[button disabled]");
         return parts.Count == 0 ? null : string.Join(" ", parts);

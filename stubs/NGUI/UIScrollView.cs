@@ -1,6 +1,7 @@
 // Stand-in for the NGUI interface library: UIScrollView, UIDragScrollView and SpringPanel (a panel that moves its content within its view).
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted }

@@ -51,14 +51,21 @@ namespace Player
                     Engine.RunFor(s);
                     Settle();
                     return "waited " + s.ToString(CultureInfo.InvariantCulture) + " s";
+                case "pause":
+                case "resume":
+                    // the phone sends the app to the background and brings it back
+                    Engine.ApplicationPause(verb == "pause");
+                    Settle();
+                    return verb == "pause" ? "paused" : "resumed";
                 case "tap":
                 {
                     if (rest.Length == 0) return "tap needs NAME or PATH";
                     var go = Resolve(rest);
                     if (go == null) return "not found: " + rest;
+                    string path = PathOf(go);   // before the tap: it may close the scene
                     UICamera.Tap(go);
                     Settle();
-                    return "tapped " + PathOf(go);
+                    return "tapped " + path;
                 }
                 case "type":
                 {

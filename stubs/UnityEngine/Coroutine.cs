@@ -131,6 +131,11 @@ namespace UnityEngine
             return s_All.Any(c => !c.m_Done && (c.m_Waiting is WWW w && !w.isDone));
         }
 
+        internal static bool AnyUnwinding()
+        {
+            return s_All.Any(c => !c.m_Done && c.m_Waiting is Coroutine w && w.m_Done);
+        }
+
         internal static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (var co in owner.m_Coroutines.ToArray())

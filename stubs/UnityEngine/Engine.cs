@@ -102,18 +102,26 @@ namespace UnityEngine
             do Step(); while (Time.s_UnscaledTime < end - 1e-4f);
         }
 
-        /// <summary>Runs at least minSeconds of game time, then on until no network request or scene
-        /// load is pending (at most maxSeconds of game time in all).</summary>
+        /// <summary>Game time that nothing may be pending before RunUntilIdle stops: a reply's routines
+        /// unwind and a fade runs (0.5 s) before the next request or scene load is made.</summary>
+        public const float QuietSeconds = 1f;
+
+        /// <summary>Runs at least minSeconds of game time, then on until nothing has been pending for
+        /// QuietSeconds (at most maxSeconds of game time in all).</summary>
         public static void RunUntilIdle(float minSeconds, float maxSeconds)
         {
             float start = Time.s_UnscaledTime;
-            RunFor(minSeconds);
-            while (Time.s_UnscaledTime - start < maxSeconds && (WWW.PendingCount > 0 || Coroutines.AnyWaitingOnNetwork() || s_PendingLoad != null))
+            float quietSince = start;
+            while (Time.s_UnscaledTime - start < maxSeconds
+                && (Time.s_UnscaledTime - start < minSeconds || Time.s_UnscaledTime - quietSince < QuietSeconds - 1e-4f))
+            {
                 Step();
+                if (Busy) quietSince = Time.s_UnscaledTime;
+            }
         }
 
-        /// <summary>Whether a network request or a scene load is pending.</summary>
-        public static bool Busy { get { return WWW.PendingCount > 0 || Coroutines.AnyWaitingOnNetwork() || s_PendingLoad != null; } }
+        /// <summary>Whether a network request, a scene load, or a routine whose awaited routine has ended is pending.</summary>
+        public static bool Busy { get { return WWW.PendingCount > 0 || Coroutines.AnyWaitingOnNetwork() || Coroutines.AnyUnwinding() || s_PendingLoad != null; } }
 
         /// <summary>The root objects of the scene (including those kept across loads), in creation order.</summary>
         public static IReadOnlyList<GameObject> RootObjects() { return s_Roots.Where(g => g.IsAlive).ToList(); }
@@ -131,7 +139,8 @@ namespace UnityEngine
         public static void ApplicationPause(bool paused)
         {
             foreach (var mb in s_Behaviours.ToArray())
-                if (mb.IsAlive && mb.m_Awoken && mb.gameObject.activeInHierarchy) InvokeMessage(mb, "OnApplicationPause", paused);
+                if (mb.IsAlive && mb.m_Awoken && mb.gameObject.activeInHierarchy && InvokeMessage(mb, "OnApplicationPause", paused) is System.Collections.IEnumerator e)
+                    mb.StartCoroutine(e);   // OnApplicationPause may be a coroutine
         }
 
         // ---- scene state ----

@@ -97,11 +97,19 @@ namespace UnityEngine
         public void Cancel() { wasCanceled = true; active = false; }
     }
 
-    // ---- the Android Java bridge: there is no Java VM here ----
+    // ---- the Android Java bridge: there is no Java VM here; only the player's activity and its package
+    // manager answer, as on a device where no other app is installed (a launch intent is null), and the
+    // clipboard, which keeps the text last put on it ----
     public delegate void AndroidJavaRunnable();
 
     public partial class AndroidJavaObject : IDisposable
     {
+        internal string m_Java;
+        internal string m_Text;
+
+        /// <summary>The text on the device's clipboard (the last one the game put there), or null.</summary>
+        public static string primaryClip { get; private set; }
+
         public AndroidJavaObject(string className, params object[] args)
         {
             throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className + " (no Java VM)");
@@ -109,12 +117,31 @@ namespace UnityEngine
 
         protected AndroidJavaObject() { }
 
-        public void Call(string methodName, params object[] args) { throw NoVm(methodName); }
-        public T Call<T>(string methodName, params object[] args) { throw NoVm(methodName); }
+        public void Call(string methodName, params object[] args)
+        {
+            if (m_Java == "activity" && methodName == "runOnUiThread") { ((AndroidJavaRunnable)args[0])(); return; }
+            if (m_Java == "clipboard" && methodName == "setPrimaryClip") { primaryClip = ((AndroidJavaObject)args[0]).m_Text; return; }
+            throw NoVm(methodName);
+        }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (m_Java == "activity" && methodName == "getSystemService" && (string)args[0] == "clipboard") return (T)(object)new AndroidJavaObject { m_Java = "clipboard" };
+            if (m_Java == "activity" && methodName == "getPackageManager") return (T)(object)new AndroidJavaObject { m_Java = "packageManager" };
+            if (m_Java == "packageManager" && methodName == "getLaunchIntentForPackage") return default(T);
+            throw NoVm(methodName);
+        }
         public void CallStatic(string methodName, params object[] args) { throw NoVm(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { throw NoVm(methodName); }
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            if (m_Java == "android.content.ClipData" && methodName == "newPlainText") return (T)(object)new AndroidJavaObject { m_Java = "clip", m_Text = (string)args[1] };
+            throw NoVm(methodName);
+        }
         public T Get<T>(string fieldName) { throw NoVm(fieldName); }
-        public T GetStatic<T>(string fieldName) { throw NoVm(fieldName); }
+        public T GetStatic<T>(string fieldName)
+        {
+            if (m_Java == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject { m_Java = "activity" };
+            throw NoVm(fieldName);
+        }
         public void Dispose() { }
 
         static AndroidJavaException NoVm(string name) { return new AndroidJavaException("no Java VM: " + name); }
@@ -124,7 +151,9 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base()
         {
-            throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className + " (no Java VM)");
+            if (className != "com.unity3d.player.UnityPlayer" && className != "android.content.ClipData")
+                throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className + " (no Java VM)");
+            m_Java = className;
         }
     }
 

@@ -13,10 +13,16 @@ namespace UnityEngine
     // component type names on each.
     internal static class Scenes
     {
-        class SceneObject { public string path; public string[] components; public bool active = true; }
+        // fields: a component's serialized references to other objects of the scene (field name -> path, or path#Type for one of several components there; "" leaves it null, as a scene whose code sets the field itself; an array of assets: their names, comma-separated).
+        // rows: a list whose rows the code makes; a child looked up there is found once made (the objects listed under it are there).
+        // real: the object holds only what the table lists and the code adds (no blank children or components).
+        class SceneObject { public string path; public string[] components; public bool active = true; public Dictionary<string, string> fields; public bool rows, real; }
         class Scene { public string name; public List<SceneObject> objects = new List<SceneObject>(); }
 
         static List<Scene> s_Scenes = new List<Scene>();
+        // The component types the current scene's table lists: the scene holds those itself, so a reference left null is the scene's one (none yet: null), never a second, blank one.
+        static readonly HashSet<Type> s_Listed = new HashSet<Type>();
+        internal static bool Listed(Type t) { return s_Listed.Contains(t); }
 
         internal static int Count { get { return s_Scenes.Count; } }
         internal static string Name(int i) { return i >= 0 && i < s_Scenes.Count ? s_Scenes[i].name : ""; }
@@ -31,10 +37,16 @@ namespace UnityEngine
         {
             var scene = s_Scenes[index];
             var inactive = new List<GameObject>();
+            s_Listed.Clear();
+            foreach (var so in scene.objects)
+                foreach (var typeName in so.components ?? new string[0])
+                    if (Engine.FindType(typeName) is Type lt && lt.Assembly.GetName().Name == "Assembly-CSharp") s_Listed.Add(lt);
             foreach (var so in scene.objects)
             {
                 var go = MakePath(so.path);
                 if (!so.active) inactive.Add(go);
+                if (so.rows) go.transform.m_Rows = true;
+                if (so.real) go.m_Placeholder = false;
                 foreach (var typeName in so.components ?? new string[0])
                 {
                     var t = Engine.FindType(typeName);
@@ -43,8 +55,31 @@ namespace UnityEngine
                         Debug.Log("Scene " + scene.name + ": component type " + typeName + " not found, skipped");
                         continue;
                     }
-                    if (go.GetExistingComponent(t) != null && t != typeof(Transform)) continue;
-                    Engine.AddComponent(go, t, true);
+                    // one already made (an earlier row's reference to it) gets this row's references
+                    var made = t != typeof(Transform) ? go.GetExistingComponent(t) : null;
+                    if (made != null && so.fields == null) continue;
+                    var c = made ?? Engine.AddComponent(go, t, so.fields == null);
+                    if (so.fields == null || c == null) continue;
+                    // the scene's references are set (their objects made) before the rest is filled with blanks
+                    foreach (var kv in so.fields)
+                    {
+                        var f = Placeholders.SerializedFields(t, typeof(Component)).FirstOrDefault(x => x.Name == kv.Key);
+                        if (f == null || kv.Value.Length == 0) continue;
+                        var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : null;
+                        if (et != null && typeof(Object).IsAssignableFrom(et) && !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject))
+                        {
+                            // a list of assets the scene names (e.g. audio clips): blank assets of those names
+                            var names = kv.Value.Split(',');
+                            var arr = Array.CreateInstance(et, names.Length);
+                            for (int i = 0; i < names.Length; i++) arr.SetValue(Placeholders.MakeAsset(names[i].Trim(), et), i);
+                            f.SetValue(c, arr);
+                            continue;
+                        }
+                        var at = kv.Value.Split('#');
+                        var target = MakePath(at[0]);
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(at.Length > 1 ? Engine.FindType(at[1]) : f.FieldType));
+                    }
+                    Placeholders.Fill(c, 0, so.fields);
                 }
             }
             foreach (var go in inactive) go.SetActive(false);
@@ -100,7 +135,11 @@ namespace UnityEngine
             // A component of this type that is still being made (its fields or Awake asking for one
             // more of its own kind) gets no blank: that would never end.
             if (Engine.IsConstructing(type)) return null;
-            return Engine.AddComponent(go, type, true, 1);
+            // Each blank the code asks for gets its own fill budget, as a scene object does.
+            int outer = s_FillBudget;
+            s_FillBudget = 3000;
+            try { return Engine.AddComponent(go, type, true, 1); }
+            finally { s_FillBudget = outer; }
         }
 
         internal static Object LoadResource(string path, Type type)
@@ -179,19 +218,22 @@ namespace UnityEngine
         }
 
         // Fills the null serialized references of a component made from the scene table or a placeholder.
-        internal static void Fill(Component c, int depth)
+        internal static void Fill(Component c, int depth, Dictionary<string, string> leaveNull = null)
         {
             if (depth == 0) s_FillBudget = 3000;
             Type stop = c is MonoBehaviour ? typeof(MonoBehaviour) : typeof(Component);
             foreach (var f in SerializedFields(c.GetType(), stop))
             {
                 object v;
+                if (leaveNull != null && leaveNull.TryGetValue(f.Name, out var p) && p.Length == 0) continue;
                 try { v = f.GetValue(c); } catch { continue; }
-                if (v != null && !(v is Object uo && !uo)) continue;
+                if (v != null && !(v is Object uo && !uo) && !(v is string s && s.Length == 0)) continue;
                 // A text the missing prefab would hold (e.g. an animation's texture path) is a blank named after its field.
                 var blank = f.FieldType == typeof(string) && f.DeclaringType.Assembly.GetName().Name == "Assembly-CSharp"
                     ? (f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name)
                     : BlankFor(f.FieldType, f.Name, c.gameObject, depth);
+                // An animation prefab's movie name (LWF's lwfName) is the name of the object it sits on.
+                if (f.FieldType == typeof(string) && f.Name == "lwfName") blank = c.gameObject.name;
                 if (blank != null) f.SetValue(c, blank);
             }
         }
@@ -244,6 +286,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract || t.ContainsGenericParameters) return null;
+                if (Scenes.Listed(t)) return Object.FindObjectOfType(t);
                 var go = new GameObject(name, true, owner.m_IsAsset);
                 go.transform.SetParent(owner.transform, false);
                 if (t == typeof(Transform)) return go.transform;
@@ -350,6 +393,21 @@ namespace UnityEngine
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            // a serialized callback (a [Serializable] class holding a delegate, as NGUI's EventDelegate keeps
+            // target and method) is copied, its method bound to the copy of its target where the target was copied
+            if (v != null && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate)
+                && AllFields(v.GetType(), typeof(object)).Any(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+                foreach (var f in AllFields(v.GetType(), typeof(object)))
+                {
+                    var fv = f.GetValue(v);
+                    if (fv is Delegate d && d.Target is Object t && map.TryGetValue(t, out var nt))
+                        fv = Delegate.CreateDelegate(d.GetType(), nt, d.Method);
+                    f.SetValue(copy, fv);
+                }
+                return copy;
+            }
             if (v is Array a && a.Rank == 1 && !(v is byte[]))
             {
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
+        internal bool m_Rows;   // a list whose rows the code makes (scene table "rows"): a missing child is not made blank
         Vector3 m_LocalPosition = Vector3.zero;
         Quaternion m_LocalRotation = Quaternion.identity;
         Vector3 m_LocalScale = Vector3.one;
@@ -77,7 +78,7 @@ namespace UnityEngine
                     if (!c.m_Destroyed && c.name == part) { next = c; break; }
                 if (next == null)
                 {
-                    if (!t.gameObject.m_Placeholder || t.m_Destroyed) return null;
+                    if (!t.gameObject.m_Placeholder || t.m_Destroyed || t.m_Rows) return null;
                     next = Placeholders.MakeBlankChild(t, part);
                 }
                 t = next;
