@@ -33,6 +33,8 @@ namespace GameServer
         public HashSet<string> usedSerials = new HashSet<string>();
         public HashSet<string> usedTransactions = new HashSet<string>();
         public bool invited;
+        public List<int> unsentRankingWeeklies = new List<int>();   // finished weekly rankings (Lobi ranking ids) whose reward is not given yet
+        public int sessions;                       // session requests of this account (start, and the end sent to the same path)
         public string transferPassword;
         public DateTime transferValidAt;
         int m_NextCard = 1;
@@ -170,7 +172,7 @@ namespace GameServer
         public DbPresentData AddPresent(string title, string description, int category, int id, int count, DateTime now)
         {
             var p = new DbPresentData { present_id = m_NextPresent++, title = title, description = description,
-                category_id = category, item_entity_id = id, count = count, received_at = Fmt(now) };
+                category_id = category, item_entity_id = id, count = count, received_at = Fmt(now.AddDays(GlobalDefine.PRESENT_RECEIVE_LIMITED_DAY)) };   // the client reads it as the deadline
             presents.Add(p);
             return p;
         }

@@ -22,12 +22,20 @@ namespace GameServer
         public static HashSet<string> InviteCodes = new HashSet<string> { "I123456789" };
         public static HttpItemData InviteIncentive = new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 20);
         public static HttpItemData[] LoginBonus = { new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 5) };
+        public static HttpItemData[] WeeklyRankingIncentive = { new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 10) };
         public static HttpItemData CardBookReward = new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 5);
         public static DbGachaData[] Gachas = {
             new DbGachaData { gacha_id = 1, price = 50, price_10 = 500, banner_count = 1, title = "Gacha", title_11 = "Gacha x11",
                 title_seed = "Seed gacha", title_seed_11 = "Seed gacha x11", description = "", dialog_text = "", dialog_text_11 = "",
                 dialog_text_seed = "", dialog_text_seed_11 = "" },
         };
+        /// <summary>The home banners (shown when EnableBanner); their images are served on the DLC port.</summary>
+        public static DbBannerData[] Banners = {
+            new DbBannerData { banner_id = 1, url = "http://" + GlobalDefine.API_HOST + "/news/1", image_url = "http://" + GlobalDefine.API_HOST + ":" + DLC_PORT + "/banner/1.png" },
+            new DbBannerData { banner_id = 2, url = "http://" + GlobalDefine.API_HOST + "/news/2", image_url = "http://" + GlobalDefine.API_HOST + ":" + DLC_PORT + "/banner/2.png" },
+        };
+        /// <summary>The content files on the DLC port, as "version/name.unity3d"; a client whose dlc version is lower is told to download them (none unless a test sets some).</summary>
+        public static string[] DlcFiles = new string[0];
         public static DbNoticeEntityData[] WelcomeNotices = { new DbNoticeEntityData { notice_entity_id = 1, title = "Welcome", body = "Welcome to the farm." } };
         const string RECEIPT_KEY = "billing-stand-in";
         const int CARD_BOOK_RECEIVED = 2;
@@ -45,13 +53,13 @@ namespace GameServer
             bool get = c.verb == "GET";
             // requests that need no account
             if (p == "dns") return new DnsHostAPI.Response { host = DnsHost };
-            if (p == "session/start") return new BaseAPI.ResponseBase();
+            if (p == "session/start") { if (account != null && c.headers.ContainsKey("vege_authorization_id") && c.headers["vege_authorization_id"] == UserId) account.sessions++; return new BaseAPI.ResponseBase(); }
             if (p == "system/time") return new SystemTimeAPI.Response();
-            if (p.StartsWith("version/dlc")) return new VersionDlcAPI.Response { dlc_list = new string[0] };
+            if (p.StartsWith("version/dlc")) return new VersionDlcAPI.Response { dlc_list = DlcFiles.Where(f => int.Parse(f.Split('/')[0]) > c.Int(2)).ToArray() };
             if (p == "title/top") return new TitleTopAPI.Response { is_enable_tapjoy = EnableTapjoy, limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel() };
             if (p == "user" && !get) return UserRegist(c);
             if (p == "transfer" && !get) return Transfer(c);
-            if (p == "debug/localdata") return account == null ? Fail(WebAPIErrorCode.USER_NOT_FOUND, c) : new DebugLocalDataAPI.Response { user_id = UserId, lobi_ex_id = "", lobi_iv = "" };
+            if (p == "debug/localdata") return account == null ? Fail(WebAPIErrorCode.USER_NOT_FOUND, c) : new DebugLocalDataAPI.Response { user_id = UserId, lobi_ex_id = LobiExId(account), lobi_iv = LOBI_IV };
             if (c.Str(0) == "debug" && c.Str(1) == "user") return account != null && account.user.simple_id == c.Str(3) ? new DebugUserGetAPI.Response { user_id = UserId } : Fail(WebAPIErrorCode.USER_NOT_FOUND, c);
 
             if (account == null || (c.headers.ContainsKey("vege_authorization_id") && c.headers["vege_authorization_id"] != UserId))
@@ -128,7 +136,7 @@ namespace GameServer
                 if (p == "etc/invite") return EtcInvite(a, c);
                 break;
             case "ranking":
-                if (c.Str(1) == "weekly") return new RankingWeeklyIncentiveAPI.Response { user = a.user, cards = a.cards.ToArray(), items = a.ItemRows(), seeds = a.SeedRows(), card_books = a.cardBooks.ToArray() };
+                if (c.Str(1) == "weekly") return RankingWeeklyIncentive(a, c);
                 break;
             case "transfer":
                 return TransferPasswordIssue(a, c);
@@ -139,6 +147,10 @@ namespace GameServer
         }
 
         static string UserId { get { return account == null ? null : account.user_id; } }
+
+        /// <summary>The Lobi external id tied to the account (the client signs up to Lobi with it), and its iv.</summary>
+        static string LobiExId(Account a) { return "lobi-" + a.user_id; }
+        const string LOBI_IV = "0000000000000000";
 
         /// <summary>Daily things start over when the day changes at the daily mission hour.</summary>
         static void NewDay(Account a, DateTime now)
@@ -160,7 +172,7 @@ namespace GameServer
             account.user_id = Guid.NewGuid().ToString("N");
             // The first stage of the first area is open from the start.
             account.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = 1, is_new = true });
-            return new UserRegistAPI.Response { user_id = account.user_id, lobi_ex_id = "", lobi_iv = "" };
+            return new UserRegistAPI.Response { user_id = account.user_id, lobi_ex_id = LobiExId(account), lobi_iv = LOBI_IV };
         }
 
         static UserGetAPI.Response UserGet(Account a)
@@ -199,7 +211,7 @@ namespace GameServer
                 harvest_histories_daily = Account.HarvestRows(a.harvestDaily), mission_achieved_daily = Account.AchievedRows(a.missionAchievedDaily),
                 presents = a.presents.ToArray(), notices = a.notices.ToArray(), notice_entities = a.NoticeEntities(),
                 is_enable_lobi = EnableLobi, is_enable_lobi_ranking = EnableLobiRanking, is_enable_banner = EnableBanner, is_enable_tapjoy = EnableTapjoy,
-                unsent_ranking_weeklies = new int[0], limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = new DbBannerData[0],
+                unsent_ranking_weeklies = a.unsentRankingWeeklies.ToArray(), limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = EnableBanner ? Banners : new DbBannerData[0],
             };
         }
 
@@ -213,6 +225,19 @@ namespace GameServer
                 foreach (var b in LoginBonus) { a.Give(b.category_id, b.item_entity_id, b.count, c.now); given.Add(b); }
             }
             return new HomeLoginBonusAPI.Response { user = a.user, bonuses = given.ToArray() };
+        }
+
+        /// <summary>A finished week's reward, once: the incentive into the account (cards that do not fit into the presents).</summary>
+        static BaseAPI.ResponseBase RankingWeeklyIncentive(Account a, Call c)
+        {
+            var given = new List<HttpItemData>();
+            if (a.unsentRankingWeeklies.Remove(c.Int(2))) {
+                foreach (var it in WeeklyRankingIncentive) {
+                    if (!a.Give(it.category_id, it.item_entity_id, it.count, c.now)) a.AddPresent("Weekly ranking", "", it.category_id, it.item_entity_id, it.count, c.now);
+                    given.Add(it);
+                }
+            }
+            return new RankingWeeklyIncentiveAPI.Response { user = a.user, cards = a.cards.ToArray(), items = a.ItemRows(), seeds = a.SeedRows(), card_books = a.cardBooks.ToArray(), incentives = given.ToArray() };
         }
 
         static BaseAPI.ResponseBase OpenNotice(Account a, Call c)
@@ -426,7 +451,9 @@ namespace GameServer
             int count = kind == 11 || kind == 12 ? 11 : 1;
             if (kind != 1 && kind != 2 && kind != 11 && kind != 12 && !ticket) return null;
             int ticketId = (int)GlobalDefine.ItemType.R_GACHA_TICKET;
-            var seedPool = MasterData.SeedIds();
+            // The client reveals a drawn seed as the card of the same id, so a gacha gives only such seeds.
+            var cardIds = new HashSet<int>(MasterData.Rows("FixedCardData").Select(r => MasterData.Int(r, "cardId")));
+            var seedPool = MasterData.SeedIds().Where(cardIds.Contains).ToList();
             var cardPool = MasterData.GachaCards(ticket);
             if (seed ? seedPool.Count == 0 : cardPool.Count == 0) return Fail(WebAPIErrorCode.UNKNOWN, c);
             if (!seed && a.cards.Count + count > a.user.card_slot_cap) return Fail(WebAPIErrorCode.CARD_SLOT_SHORTAGE, c);
@@ -578,7 +605,7 @@ namespace GameServer
             if (a.transferValidAt < c.now) return Fail(WebAPIErrorCode.EXPIRED_TRANSFER_PASSWORD, c);
             a.transferPassword = null;
             a.accessKey = Guid.NewGuid().ToString("N");
-            return new TransferAPI.Response { user_id = a.user_id, access_key = a.accessKey, user_name = a.user.name, simple_id = a.user.simple_id, lobi_ex_id = "", lobi_iv = "" };
+            return new TransferAPI.Response { user_id = a.user_id, access_key = a.accessKey, user_name = a.user.name, simple_id = a.user.simple_id, lobi_ex_id = LobiExId(a), lobi_iv = LOBI_IV };
         }
 
         // ---- debug endpoints (no caller in the client; answered plainly) ----

@@ -75,7 +75,7 @@ namespace GameServer
         /// <summary>Forgets the account and every setting a test may have changed.</summary>
         public static void Reset()
         {
-            lock (s_Lock) { account = null; ClockOffset = TimeSpan.Zero; }
+            lock (s_Lock) { account = null; ClockOffset = TimeSpan.Zero; DlcFiles = new string[0]; }
         }
 
         static async Task AcceptLoop(TcpListener listener, bool dlc, CancellationToken token)
@@ -98,7 +98,9 @@ namespace GameServer
                         var call = ReadRequest(stream, out byte[] body);
                         if (call == null) return;
                         int status; string type; byte[] answer;
-                        if (dlc) { status = 404; type = "text/plain"; answer = Encoding.UTF8.GetBytes("404 Not Found"); }
+                        if (dlc && call.Str(0) == "banner") { status = 200; type = "image/png"; answer = Encoding.ASCII.GetBytes("banner " + call.Str(1)); }   // a banner's image (no art here)
+                        else if (dlc && call.Str(0) == "dlc" && DlcFiles.Contains(call.Str(1) + "/" + call.Str(2))) { status = 200; type = "application/octet-stream"; answer = Encoding.ASCII.GetBytes("bundle " + call.Str(2)); }   // a listed content file (no art here)
+                        else if (dlc) { status = 404; type = "text/plain"; answer = Encoding.UTF8.GetBytes("404 Not Found"); }
                         else Handle(call, body, out status, out type, out answer);
                         string reason = status == 200 ? "OK" : status == 404 ? "Not Found" : "Error";
                         var head = "HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: " + type + "\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n";
