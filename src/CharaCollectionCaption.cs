@@ -28,7 +28,7 @@ public class CharaCollectionCaption : CaptionBase
 
         if(backButtonTransform)
         {
-            m_DetailBackButton.gameObject.SetActive(false);
+            backButtonTransform.gameObject.SetActive(false);
         }
     }
 

@@ -16,10 +16,11 @@ public class SelectDeckNumberUpdater : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // Scene objects are looked up by name, so renaming "CharaEditDeckSD.psd", "Root",
-        // "DeckStatus" or "Paging" breaks this lookup.
+        // Scene objects are looked up by name, so renaming "CharaEditDeckSD.psd", "DeckStatus" or
+        // "Paging" breaks this lookup. The centering is on this deck list's own "Root" (many objects
+        // bear that name).
         m_CharaEditDeckScreen = GameObject.Find("CharaEditDeckSD.psd").GetComponent<CharaEditDeckScreen>();
-        m_UICenterOnChild = GameObject.Find("Root").GetComponent<UICenterOnChild>();
+        m_UICenterOnChild = GetComponent<UICenterOnChild>();
         m_DeckStatusLabelSetter = transform.parent.parent.FindChild("DeckStatus").GetComponent<EditDeckStatus>();
         m_DeckPagingChanger = transform.parent.parent.FindChild("Paging").GetComponent<DeckPageChanger>();
     }

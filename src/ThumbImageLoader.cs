@@ -25,7 +25,8 @@ public class ThumbImageLoader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes the thumb on the first call; later calls keep it.
+	/// Makes the thumb on the first call; later calls keep it. A copy of an object whose thumb was
+	/// made (Instantiate) keeps the copied thumb.
 	/// </summary>
 	public void loadThumbImage()
 	{
@@ -34,8 +35,18 @@ public class ThumbImageLoader : MonoBehaviour
 			return;
 		}
 		m_Icon = GetComponent<UISprite>();
+		foreach (Transform child in transform)
+		{
+			if (child.name == "Thumb" && child.childCount > 0)
+			{
+				m_ThumbObj = child.GetChild(0).GetComponent<CharaThumbImageObject>();
+				return;
+			}
+		}
 
 		GameObject root = new GameObject("Thumb");
+		// A dragged deck icon raises the whole thumb through this (EditIconSwipe).
+		root.AddComponent<ThumbDepthController>();
 		root.layer = gameObject.layer;
 		root.transform.parent = transform;
 		root.transform.localPosition = Vector3.zero;
@@ -48,6 +59,16 @@ public class ThumbImageLoader : MonoBehaviour
 		thumb.transform.localPosition = Vector3.zero;
 		thumb.transform.localScale = Vector3.one;
 		m_ThumbObj = thumb.GetComponent<CharaThumbImageObject>();
+		// The thumb's card button is its child "CharaThumb" and its empty-slot button "Empty", each a
+		// button itself: the deck screens and the deck tutorial find them by those names.
+		m_ThumbObj.iconButton.name = "CharaThumb";
+		m_ThumbObj.iconButton.button.gameObject.SetActive(false);
+		Destroy(m_ThumbObj.iconButton.button.gameObject);
+		m_ThumbObj.iconButton.button = m_ThumbObj.iconButton.GetComponent<UIButton>();
+		m_ThumbObj.emptyButton.name = "Empty";
+		m_ThumbObj.emptyButton.button.gameObject.SetActive(false);
+		Destroy(m_ThumbObj.emptyButton.button.gameObject);
+		m_ThumbObj.emptyButton.button = m_ThumbObj.emptyButton.GetComponent<UIButton>();
 
 		if (m_Icon != null)
 		{

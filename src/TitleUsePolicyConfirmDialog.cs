@@ -72,9 +72,11 @@ public class TitleUsePolicyConfirmDialog :MonoBehaviour
 	/// </summary>
 	public void onAcceptButton()
 	{
-        // The agreement flag is stored locally only; hide runs before the title screen shows so
-        // the shared background is off.
+        // The agreement flag is stored locally only, and saved at once as every writer of
+        // localUserData does; hide runs before the title screen shows so the shared background is off.
         calvonor.SingletonMono<SaveManager>.instance.localUserData.isUsePolicyAgree = true;
+        calvonor.SingletonMono<SaveManager>.instance.save();
+        calvonor.SingletonMono<SaveManager>.instance.saveUserData();
 		hide();
 		m_TitleTopScreen.showScreen();
 	}
