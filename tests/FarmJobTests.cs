@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The farm's jobs from the start (issue 13): plant, see the growth, harvest, open a field with a deed,
+    /// the footer badge, and the farm tutorial of a new account.
+    /// </summary>
+    public class FarmJobTests : Play
+    {
+        const string AREA = "MainScreen/Farm/FarmTopSD.psd/Fram/FarmArea/";
+        const string YES = "MainScreen/Farm/FarmConfirmDialogSD.psd/FarmConfirmDialog/YesNo/Yes";
+        const string COMMON_YES = "CommonDialogCamera/CommonConfirmDialogSD.psd/confirmDialog/YesNo/YesSmall";
+        const string SMALL_YES_RED = "CommonDialogCamera/CommonConfirmDialogSD.psd/smallConfirmDialog/YesNo2/YesSmallRed";
+        const int VEGE_SEED = 1;
+
+        static GameServer.Account Account { get { return GameServer.Server.account; } }
+
+        static string Block(int field) { return AREA + "Block" + (field + 1).ToString("00") + "/BlockButton"; }
+
+        /// <summary>A finished account that the server gives what the test sets up, then the farm through HOME's footer.</summary>
+        void StartFarm(Action<GameServer.Account> setUp)
+        {
+            StartFinishedAccount();
+            setUp(Account);
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Assert.Equal("HOME", Run("scene"));
+            Run("tap Farm");
+            Assert.Equal("FARM", Run("scene"));
+        }
+
+        void Plant(int field, int seedId)
+        {
+            Run("tap " + Block(field));
+            Run("tap " + seedId.ToString("00000"));
+            Run("tap " + YES);
+        }
+
+        static float GrowSeconds(int cardId)
+        {
+            var card = FixedData.instance.cardData.findFromCardId(cardId);
+            return FixedData.instance.rareData.findFromRareId(card.rare).growTime * (1 + card.cost * GlobalDefine.GROWTH_TIME_COST_WEIGHT);
+        }
+
+        [Fact]
+        public void J29_PlantingSpendsWaterManureAndSeed_AndTheFieldGrowsACardOfTheSeed()
+        {
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 2, DateTime.Now));
+            Run("tap " + Block(0));
+            Assert.Contains("SeedName : Vege Seed", Screen());
+            Run("tap 00001");
+            Run("tap " + YES);
+
+            var farm = Account.farms.First(f => f.farm_id == 0);
+            Assert.False(farm.is_empty);
+            Assert.Equal(VEGE_SEED, farm.seed_entity_id);
+            Assert.Contains(farm.card_entity_id, new[] { 1, 2, 3, 4, 5 });
+            Assert.Equal(1, Account.seeds[VEGE_SEED]);
+            Assert.Equal(GlobalDefine.INITIAL_WATER - 10, Account.user.water);
+            Assert.Contains("WaterNum : " + (GlobalDefine.INITIAL_WATER - 10), Screen());
+        }
+
+        [Fact]
+        public void J29_TooLittleWaterShowsTheWaterWarning_AndNothingIsPlanted()
+        {
+            StartFarm(a => { a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now); a.user.water = 5; });
+            Run("tap " + Block(0));
+            Run("tap 00001");
+            Assert.Contains("Farm worning water.", Screen());
+            Assert.True(Account.farms.First(f => f.farm_id == 0).is_empty);
+        }
+
+        [Fact]
+        public void J31_AGrowingFieldShowsItsSeedAndTheTimeLeft()
+        {
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now));
+            Plant(0, VEGE_SEED);
+            Run("tap " + Block(0));
+            string screen = Screen();
+            Assert.Contains("SeedName : Vege Seed", screen);
+            Assert.Matches(@"RemainingTime : 00:0\d:\d\d", screen);
+        }
+
+        [Fact]
+        public void J30_AGrownFieldIsHarvested_TheCardIsRevealedAndJoinsTheAccount()
+        {
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now));
+            Plant(0, VEGE_SEED);
+            int cardId = Account.farms.First(f => f.farm_id == 0).card_entity_id;
+            int cards = Account.cards.Count;
+            Run("wait " + (GrowSeconds(cardId) + 1));
+
+            // What the harvest screen shows as it closes.
+            string shown = null;
+            UnityEngine.Object.FindObjectOfType<FarmManager>().playHarvest.endAction = () => shown = Screen();
+            Run("tap " + Block(0));
+
+            var param = FixedData.instance.cardData.findFromCardId(cardId);
+            Assert.Contains("CharaName : " + param.cardName, shown);
+            Assert.Contains(param.harvestSpeech, shown);
+            Assert.Equal(cards + 1, Account.cards.Count);
+            Assert.Equal(cardId, Account.cards.Last().card_entity_id);
+            Assert.True(Account.farms.First(f => f.farm_id == 0).is_empty);
+            Assert.Contains("CardNum : " + (cards + 1) + "/", Screen());
+        }
+
+        [Fact]
+        public void J30_AtTheCardCapTheDialogLeadsToTheItemShop()
+        {
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now));
+            Plant(0, VEGE_SEED);
+            int cardId = Account.farms.First(f => f.farm_id == 0).card_entity_id;
+            ServerData.instance.userData.cardCap = ServerData.instance.userCardData.cardNum;
+            Run("wait " + (GrowSeconds(cardId) + 1));
+            Run("tap " + Block(0));
+            Assert.Contains("Farm card cap warning.", Screen());
+            Run("tap " + SMALL_YES_RED);
+            Assert.Equal("SHOP", Run("scene"));
+            Assert.False(Account.farms.First(f => f.farm_id == 0).is_empty);
+        }
+
+        [Fact]
+        public void J32_AFarmDeedOpensALockedField_WithoutOneTheDialogLeadsToTheShop()
+        {
+            int locked = Array.IndexOf(GlobalDefine.INITIAL_FARM_BLOCK, false);
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.ITEM, (int)GlobalDefine.ItemType.FARM_DEED, 1, DateTime.Now));
+            Run("tap " + Block(locked));
+            Assert.Contains("Farm buy land", Screen());
+            Run("tap " + COMMON_YES);
+            Assert.True(Account.farms.First(f => f.farm_id == locked).is_purchased);
+            Assert.Equal(0, Account.items[(int)GlobalDefine.ItemType.FARM_DEED]);
+
+            // The next locked field, with no deed left.
+            int next = Array.IndexOf(GlobalDefine.INITIAL_FARM_BLOCK, false, locked + 1);
+            Run("tap " + Block(next));
+            Assert.Contains("Farm no land patent", Screen());
+            Run("tap " + SMALL_YES_RED);
+            Assert.Equal("SHOP", Run("scene"));
+            Assert.False(Account.farms.First(f => f.farm_id == next).is_purchased);
+        }
+
+        [Fact]
+        public void J34_TheFarmBadgeShowsOnceAFieldIsReady()
+        {
+            StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now));
+            Plant(0, VEGE_SEED);
+            int cardId = Account.farms.First(f => f.farm_id == 0).card_entity_id;
+            Run("tap Home");
+            Assert.Equal("HOME", Run("scene"));
+            var badge = GameObject.Find("CommonFooterMenuSD.psd").transform.Find("FooterMenu/FarmAlert/AlertIcon").GetComponent<UISprite>();
+            Assert.False(badge.enabled);
+
+            // Time passes for the game and its server alike.
+            Run("wait " + (GrowSeconds(cardId) + 1));
+            GameServer.Server.ClockOffset = TimeSpan.FromSeconds(GrowSeconds(cardId) + 1);
+            Run("tap Farm");
+            Run("tap Home");
+            badge = GameObject.Find("CommonFooterMenuSD.psd").transform.Find("FooterMenu/FarmAlert/AlertIcon").GetComponent<UISprite>();
+            Assert.True(badge.enabled);
+        }
+
+        [Fact]
+        public void J11_TheFarmTutorialPlantsHarvestsAndGoesOnToChara()
+        {
+            StartNewAccount();
+            Run("tap ConfirmOk");
+            Run("tap Yes");
+            // The intro's end (J10) sets the TUTORIAL bit; the next start opens the farm's tutorial.
+            Account.user.tutorial_progress |= (int)Tutorial.State.TUTORIAL;
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Assert.Equal("FARM", Run("scene"));
+
+            Plant(0, Tutorial.SEED_ID);
+            Assert.NotEqual(0, Account.user.tutorial_progress & (int)Tutorial.State.FARM_A);
+            int cardId = Account.farms.First(f => f.farm_id == 0).card_entity_id;
+            Run("wait " + (GrowSeconds(cardId) + 1));
+            Run("tap " + Block(0));
+            Assert.NotEqual(0, Account.user.tutorial_progress & (int)Tutorial.State.FARM_B);
+            Assert.Contains(Account.cards, c => c.card_entity_id == cardId);
+
+            Assert.Contains("Chara : [button]", Screen());
+            Assert.Contains("Home : [button disabled]", Screen());
+            Run("tap Chara");
+            Assert.NotEqual(0, Account.user.tutorial_progress & (int)Tutorial.State.FARM_C);
+            Assert.Equal("CHARA", Run("scene"));
+        }
+    }
+}
