@@ -206,7 +206,9 @@ namespace Tests
             Run("tap AgeVerificationDialog/AgeVerification/More20");
 
             Run("tap 0001/Buy");
+            Assert.Contains("Store purchase error: 6", Screen());
             Assert.Equal(0, Server.account.user.pay_coin);
+            Run("tap OkSmall");
 
             GoogleIAB.TestSetNextPurchaseSucceeds();
             Run("tap 0001/Buy");

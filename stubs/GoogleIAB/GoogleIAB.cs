@@ -1,4 +1,4 @@
-// Stand-in for the Google in-app billing plugin's calls: a billing service that answers unpaid. Set-up and inventory succeed, a purchase is cancelled; only a test's own call makes one purchase succeed.
+// Stand-in for the Google in-app billing plugin's calls: a billing service that answers unpaid. Set-up and inventory succeed, a purchase is declined; only a test's own call makes one purchase succeed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,7 @@ public static class GoogleIAB
 
 	/// <summary>
 	/// For tests only: the next purchaseProduct is paid and succeeds. Nothing in the game or the
-	/// Player calls this, so every other purchase is cancelled.
+	/// Player calls this, so every other purchase is declined.
 	/// </summary>
 	public static void TestSetNextPurchaseSucceeds()
 	{
@@ -43,8 +43,8 @@ public static class GoogleIAB
 	{
 		if (!s_NextPurchaseSucceeds)
 		{
-			// The player leaves the payment screen without paying.
-			GoogleIABManager.Send(() => GoogleIABManager.RaisePurchaseFailed("User canceled.", -1005));
+			// The store declines the payment (billing response 6, an error during the purchase).
+			GoogleIABManager.Send(() => GoogleIABManager.RaisePurchaseFailed("Payment declined.", 6));
 			return;
 		}
 		s_NextPurchaseSucceeds = false;
