@@ -94,14 +94,13 @@ namespace Tests
             int cards = Account.cards.Count;
             Run("wait " + (GrowSeconds(cardId) + 1));
 
-            // What the harvest screen shows as it closes.
-            string shown = null;
-            UnityEngine.Object.FindObjectOfType<FarmManager>().playHarvest.endAction = () => shown = Screen();
             Run("tap " + Block(0));
 
+            // The reveal stays until the player taps it.
             var param = FixedData.instance.cardData.findFromCardId(cardId);
-            Assert.Contains("CharaName : " + param.cardName, shown);
-            Assert.Contains(param.harvestSpeech, shown);
+            Assert.Contains("CharaName : " + param.cardName, Screen());
+            Assert.Contains(param.harvestSpeech, Screen());
+            Run("tap FarmPlayHarvestSD.psd");
             Assert.Equal(cards + 1, Account.cards.Count);
             Assert.Equal(cardId, Account.cards.Last().card_entity_id);
             Assert.True(Account.farms.First(f => f.farm_id == 0).is_empty);
@@ -169,10 +168,11 @@ namespace Tests
             StartNewAccount();
             Run("tap ConfirmOk");
             Run("tap Yes");
-            // The intro's end (J10) sets the TUTORIAL bit; the next start opens the farm's tutorial.
-            Account.user.tutorial_progress |= (int)Tutorial.State.TUTORIAL;
-            Restart();
-            Run("tap TitleTopSD.psd");
+            Run("wait 1");
+            Run("tap StartGacha");
+            Run("wait 1");
+            Run("tap OutOfArea");
+            Run("wait 1");
             Assert.Equal("FARM", Run("scene"));
 
             Plant(0, Tutorial.SEED_ID);
@@ -180,6 +180,8 @@ namespace Tests
             int cardId = Account.farms.First(f => f.farm_id == 0).card_entity_id;
             Run("wait " + (GrowSeconds(cardId) + 1));
             Run("tap " + Block(0));
+            Run("tap FarmPlayHarvestSD.psd");
+            Run("wait 1");
             Assert.NotEqual(0, Account.user.tutorial_progress & (int)Tutorial.State.FARM_B);
             Assert.Contains(Account.cards, c => c.card_entity_id == cardId);
 

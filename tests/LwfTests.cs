@@ -7,7 +7,7 @@ namespace Tests
 {
 	/// <summary>
 	/// LWF draws nothing here; a played movie still reaches its end, so code that waits for an
-	/// animation goes on.
+	/// animation goes on; a reveal waits for its "end".
 	/// </summary>
 	[Collection("engine")]
 	public class LwfTests
@@ -37,7 +37,11 @@ namespace Tests
 				effect.finishCallBack = () => finished = true;
 				Assert.True(effect.isPlaying());
 
-				Engine.RunFrames(1);
+				// The reveal holds in its loop until the player's tap plays "end" (FarmPlayHarvestScreen.backScreen).
+				Engine.RunFor(1f);
+				Assert.False(finished);
+				player.stopBackGroundEffect();
+				Engine.RunFor(1f);
 
 				Assert.True(finished);
 				Assert.False(effect.isPlaying());

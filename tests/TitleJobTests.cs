@@ -82,11 +82,14 @@ namespace Tests
             StartNewAccount();
             Run("tap ConfirmOk");
             Run("tap Yes");
+            Run("wait 1");
             Run("tap StartGacha");
+            Run("wait 1");
             int card = GameServer.Server.account.cards[0].card_entity_id;
             Assert.Contains("CharaName : " + FixedData.instance.cardData.findFromCardId(card).cardName, Screen());
 
             Run("tap OutOfArea");
+            Run("wait 1");
             Assert.Equal("FARM", Run("scene"));
             Assert.NotEqual(0, GameServer.Server.account.user.tutorial_progress & (int)Tutorial.State.TUTORIAL);
         }

@@ -82,7 +82,7 @@ namespace LWF
 
 		public void Exec(float tick)
 		{
-			rootMovie.exec();
+			rootMovie.exec(tick);
 		}
 
 		public void Destroy()
