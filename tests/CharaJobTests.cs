@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -60,6 +61,19 @@ namespace Tests
         }
 
         [Fact]
+        public void J35_DeckPaging_TheRightArrowGoesOneDeckOn()
+        {
+            OpenChara(1);
+            Tap("EditDeck");
+            Assert.Equal("No.1", Shown("DeckEditDeck/DeckNo"));
+            Tap("SelectPlayerDeckRight");
+            Tap("SelectPlayerDeckRight");
+            Assert.Equal("No.3", Shown("DeckEditDeck/DeckNo"));
+            Tap("SelectPlayerDeckLeft");
+            Assert.Equal("No.2", Shown("DeckEditDeck/DeckNo"));
+        }
+
+        [Fact]
         public void J36_RenameADeck_TheNameIsCutToTwelveCharactersAndSaved()
         {
             OpenChara(1);
@@ -88,10 +102,17 @@ namespace Tests
             Assert.Equal("15", Shown("RequiredMaterials/ManureNum"));
             Tap("HybridStart");
             Assert.Contains("water 21 manure 15", Shown("confirmDialog/Body"));
+            // the code rolls the hybrid's rate (HybridData.acceptRate: x1 at 80%, x1.5 at 15%, x2 at 5%):
+            // a fixed seed gives the plain x1
+            UnityEngine.Random.seed = 1;
             Tap("YesSmall");
+            // the finish screen's bubble told the old and new level, exp, hp and attack (the stand-in
+            // LWF ends its effects at once, so it is closed again by now)
+            var bubble = GameObject.Find("CommonFooterMenuSD.psd").transform.Find("WordsWindow/WordsText");
+            Assert.Equal("Chara hybrid message: 1 [00FF00]5[-] 0 [00FF00]350[-] 300 [00FF00]336[-] 90 [00FF00]104[-]", bubble.GetComponent<UILabel>().text);
 
             Assert.Equal(new[] { 2, 5 }, Account.cards.Select(c => c.card_entity_id).ToArray());
-            Assert.True(Account.cards.Single(c => c.card_entity_id == 5).exp >= 350);
+            Assert.Equal(350, Account.cards.Single(c => c.card_entity_id == 5).exp);
             Assert.Equal(water - 21, Account.user.water);
             Assert.Equal(manure - 15, Account.user.manure);
         }
@@ -132,6 +153,33 @@ namespace Tests
             Assert.Equal("1/40", Shown("DivCharaName/CharaLvNum"));
             Tap("DivCharaCard/CharaCard");
             Assert.Equal("[button]", Shown("LargeViewDialog/Close"));
+        }
+
+        [Fact]
+        public void J39_CardList_SortedByAcquisitionDateFromTheSortDialog()
+        {
+            StartFinishedAccount();
+            Account.AddCard(5, 0, DateTime.Now.AddDays(-3));
+            Account.AddCard(1, 0, DateTime.Now.AddDays(-2));
+            Account.AddCard(3, 0, DateTime.Now.AddDays(-1));
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Tap("FooterMenu/Chara");
+            Tap("CharaList");
+            // a choice closed without deciding changes nothing
+            Tap("Caption/Sort/SortBg");
+            Tap("SelectTypeHp");
+            Tap("SelectSortDialog/Close");
+            Assert.NotNull(Player.Game.Resolve("Caption/Sort/SortLabel/SortLabelRarity"));
+            Tap("Caption/Sort/SortBg");
+            Tap("SelectTypeAcquisition");
+            Tap("DecideSort");
+
+            // oldest first: card 5 (attack 90), card 1 (40), card 3 (60); rarity would give 90, 60, 40
+            var attacks = new[] { "00", "01", "02" }.Select(i => Shown("Block_02/" + i + "/CharaThumbImage/Thumb/CharaThumbImage/hpAtkInfo/CharaATNum"));
+            Assert.Equal(new[] { "90", "40", "60" }, attacks.ToArray());
+            Assert.NotNull(Player.Game.Resolve("Caption/Sort/SortLabel/SortLabelAcquisition"));
+            Assert.Null(Player.Game.Resolve("SelectSortDialog"));
         }
 
         [Fact]

@@ -199,8 +199,7 @@ namespace Tests
         [Fact]
         public void J25_BannersFromHomeTopShowAndOpenTheirAddress()
         {
-            GameServer.Server.EnableBanner = true;
-            try { Home(); } finally { GameServer.Server.EnableBanner = false; }
+            Home();
             Assert.Equal(GameServer.Server.Banners[0].image_url, Shown("Banner00/Banner/Background"));
             Assert.Equal(GameServer.Server.Banners[1].image_url, Shown("Banner01/Banner/Background"));
             Run("tap Banner01/Banner");

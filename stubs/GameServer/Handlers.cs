@@ -12,7 +12,7 @@ namespace GameServer
     {
         // ---- the server's own small tables (settings a test may change) ----
         public static string DnsHost = "127.0.0.1";
-        public static bool EnableLobi = true, EnableLobiRanking = true, EnableBanner = false, EnableTapjoy = true;
+        public static bool EnableLobi = true, EnableLobiRanking = true, EnableBanner = true, EnableTapjoy = true;
         public static bool EnableSerial = true, EnableInvite = true;
         /// <summary>Serial codes and the present each gives (category, id, count); each is accepted once.</summary>
         public static Dictionary<string, HttpItemData> Serials = new Dictionary<string, HttpItemData> {

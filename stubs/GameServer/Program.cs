@@ -8,6 +8,8 @@ namespace GameServer
     {
         public static void Main(string[] args)
         {
+            // the arguments, if any, are the content files listed on the DLC port, as "version/name.unity3d" (e.g. 1/SkillPrefabs.unity3d)
+            if (args.Length > 0) Server.DlcFiles = args;
             Server.Start();
             Console.WriteLine("GameServer listening on 127.0.0.1:" + Server.API_PORT + " (API) and 127.0.0.1:" + Server.DLC_PORT + " (DLC)");
             var done = new ManualResetEventSlim();

@@ -6,8 +6,8 @@ public class UIWidget : UIRect
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
     Color mColor = Color.white;
-    int mWidth = 100;
-    int mHeight = 100;
+    [SerializeField] int mWidth = 100;
+    [SerializeField] int mHeight = 100;
 
     public Pivot pivot = Pivot.Center;
     public int depth;

@@ -64,6 +64,7 @@ namespace Player
                     if (go == null) return "not found: " + rest;
                     string path = PathOf(go);   // before the tap: it may close the scene
                     UICamera.Tap(go);
+                    Input.Touch();
                     Settle();
                     return "tapped " + path;
                 }
@@ -91,7 +92,8 @@ namespace Player
                     if (a.Length < 2) return "drag needs NAME TARGET";
                     var from = Resolve(a[0]);
                     if (from == null) return "not found: " + a[0];
-                    var to = Resolve(a[1].Trim());
+                    // the target may be one that pressing the dragged object shows (a lit cell)
+                    var to = Resolve(a[1].Trim()) ?? Resolve(a[1].Trim(), true);
                     if (to == null) return "not found: " + a[1].Trim();
                     UICamera.Drag(from, to);
                     Settle();
@@ -123,10 +125,10 @@ namespace Player
         }
 
         /// <summary>An active object by path (from a root, or from any object) or by name; what a player can see comes first.</summary>
-        public static GameObject Resolve(string nameOrPath)
+        public static GameObject Resolve(string nameOrPath, bool inactive = false)
         {
             var all = new List<GameObject>();
-            foreach (var root in Engine.RootObjects()) Collect(root.transform, all);
+            foreach (var root in Engine.RootObjects()) Collect(root.transform, all, inactive);
             IEnumerable<GameObject> hits;
             if (nameOrPath.Contains("/"))
             {
@@ -138,11 +140,11 @@ namespace Player
             return list.FirstOrDefault(g => UICamera.Describe(g) != null) ?? list.FirstOrDefault();
         }
 
-        static void Collect(Transform t, List<GameObject> into)
+        static void Collect(Transform t, List<GameObject> into, bool inactive = false)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy && !inactive) return;
             into.Add(t.gameObject);
-            foreach (Transform c in t) Collect(c, into);
+            foreach (Transform c in t) Collect(c, into, inactive);
         }
 
         public static string PathOf(GameObject go)

@@ -13,10 +13,11 @@ namespace UnityEngine
     // component type names on each.
     internal static class Scenes
     {
-        // fields: a component's serialized references to other objects of the scene (field name -> path, or path#Type for one of several components there; "" leaves it null, as a scene whose code sets the field itself; an array of assets: their names, comma-separated).
+        // fields: a component's serialized references to other objects of the scene (field name -> path, or path#Type for one of several components there; "" leaves it null, as a scene whose code sets the field itself; an array of assets: their names, comma-separated; a number field: its value; an array of components: their objects' paths, comma-separated).
         // rows: a list whose rows the code makes; a child looked up there is found once made (the objects listed under it are there).
         // real: the object holds only what the table lists and the code adds (no blank children or components).
-        class SceneObject { public string path; public string[] components; public bool active = true; public Dictionary<string, string> fields; public bool rows, real; }
+        // tag: the object's tag.
+        class SceneObject { public string path; public string[] components; public bool active = true; public Dictionary<string, string> fields; public bool rows, real; public string tag; }
         class Scene { public string name; public List<SceneObject> objects = new List<SceneObject>(); }
 
         static List<Scene> s_Scenes = new List<Scene>();
@@ -47,6 +48,7 @@ namespace UnityEngine
                 if (!so.active) inactive.Add(go);
                 if (so.rows) go.transform.m_Rows = true;
                 if (so.real) go.m_Placeholder = false;
+                if (so.tag != null) go.tag = so.tag;
                 foreach (var typeName in so.components ?? new string[0])
                 {
                     var t = Engine.FindType(typeName);
@@ -65,6 +67,7 @@ namespace UnityEngine
                     {
                         var f = Placeholders.SerializedFields(t, typeof(Component)).FirstOrDefault(x => x.Name == kv.Key);
                         if (f == null || kv.Value.Length == 0) continue;
+                        if (f.FieldType.IsPrimitive) { f.SetValue(c, Convert.ChangeType(kv.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                         var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : null;
                         if (et != null && typeof(Object).IsAssignableFrom(et) && !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject))
                         {
@@ -72,6 +75,15 @@ namespace UnityEngine
                             var names = kv.Value.Split(',');
                             var arr = Array.CreateInstance(et, names.Length);
                             for (int i = 0; i < names.Length; i++) arr.SetValue(Placeholders.MakeAsset(names[i].Trim(), et), i);
+                            f.SetValue(c, arr);
+                            continue;
+                        }
+                        if (et != null && typeof(Component).IsAssignableFrom(et))
+                        {
+                            // an array of the scene's components: their objects' paths, comma-separated
+                            var paths = kv.Value.Split(',');
+                            var arr = Array.CreateInstance(et, paths.Length);
+                            for (int i = 0; i < paths.Length; i++) arr.SetValue(MakePath(paths[i].Trim()).GetComponent(et), i);
                             f.SetValue(c, arr);
                             continue;
                         }
@@ -157,7 +169,7 @@ namespace UnityEngine
         internal static Object MakeAsset(string name, Type type)
         {
             if (type == typeof(Object) || type == typeof(GameObject))
-                return new GameObject(name, true, true);
+                return AddPrefabComponents(new GameObject(name, true, true));
             if (typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true, true);
@@ -173,6 +185,36 @@ namespace UnityEngine
                 return o;
             }
             catch (Exception) { return null; }
+        }
+
+        // The prefab table (prefabs.json beside the scene table): the component type names a named prefab holds, as the scene table lists a scene's.
+        static Dictionary<string, string[]> s_Prefabs;
+
+        static GameObject AddPrefabComponents(GameObject go)
+        {
+            if (s_Prefabs == null)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, "prefabs.json");
+                s_Prefabs = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path), new JsonSerializerOptions { ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }) : new Dictionary<string, string[]>();
+            }
+            if (s_Prefabs.TryGetValue(go.name, out var types))
+                foreach (var entry in types)
+                {
+                    // "child/...": on the prefab's child of that name (one its components' fields made)
+                    var on = entry.Contains('/') ? go.transform.Find(entry.Substring(0, entry.IndexOf('/')))?.gameObject ?? go : go;
+                    var typeName = entry.Substring(entry.IndexOf('/') + 1);
+                    // "field=value": a value the prefab gives a serialized field of its components
+                    var kv = typeName.Split('=');
+                    if (kv.Length == 2)
+                    {
+                        foreach (var c in on.GetComponents<Component>())
+                            if (SerializedFields(c.GetType(), typeof(Component)).FirstOrDefault(f => f.Name == kv[0]) is FieldInfo f)
+                                // "." for a component field: that component on the same object
+                                f.SetValue(c, kv[1] == "." ? on.GetComponent(f.FieldType) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    }
+                    else if (Engine.FindType(typeName) is Type t) AddBlankComponent(on, t);
+                }
+            return go;
         }
 
         static string MasterDataPath(Type type)

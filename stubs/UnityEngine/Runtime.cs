@@ -109,14 +109,19 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    // No hardware input: touches arrive through the Player's commands.
+    // No hardware input: touches arrive through the Player's commands. A touch is the button "Fire1"
+    // (the first mouse button) going down on the next frame and up on the one after.
     public static partial class Input
     {
+        static int s_DownFrame = -1, s_UpFrame = -1;
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButtonUp(string name) { return false; }
+        public static bool GetButton(string name) { return name == "Fire1" && Time.frameCount == s_DownFrame; }
+        public static bool GetButtonDown(string name) { return name == "Fire1" && Time.frameCount == s_DownFrame; }
+        public static bool GetButtonUp(string name) { return name == "Fire1" && Time.frameCount == s_UpFrame; }
+
+        /// <summary>A finger touches the screen and lifts (the Player's tap).</summary>
+        public static void Touch() { s_DownFrame = Time.frameCount + 1; s_UpFrame = Time.frameCount + 2; }
     }
 
 
