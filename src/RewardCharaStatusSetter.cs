@@ -28,6 +28,6 @@ public class RewardCharaStatusSetter : MonoBehaviour
     private void setInstance()
     {
         var thumbTransform = this.transform.FindChild("Thumb");
-        m_thumbImageObj = thumbTransform.GetComponent<CharaThumbImageObject>();
+        m_thumbImageObj = thumbTransform.GetComponentInChildren<CharaThumbImageObject>();
     }
 }

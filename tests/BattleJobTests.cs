@@ -175,6 +175,42 @@ namespace Tests
             Assert.DoesNotContain("Can't find skill", log);
         }
 
+        /// <summary>J62: after the result is sent the result scene shows the user's and each unit's exp and the header's water and manure as the account holds them; Next opens the map, the stage marked cleared after a win.</summary>
+        [Fact]
+        public void ResultSceneShowsGainsAndLeavesForTheMap()
+        {
+            StartWithDeck();
+            int exp = GameServer.Server.account.user.exp;
+            OpenStage();
+            Run("tap StartBattle");
+            Fight(40);
+            bool won = BattleFieldController.getComponent().result == BattleDefine.Result.WIN;
+            Run("tap 60_Battle");
+            Run("wait 20");
+            Assert.Equal("BATTLE_RESULT", Run("scene"));
+            var u = GameServer.Server.account.user;
+            string result = Screen();
+            Assert.Contains("GetPlayerExpNum : +" + (u.exp - exp) + "EXP", result);
+            Assert.Contains("GetExpNum : +", result);
+            Assert.Contains("WaterNum : " + u.water, result);
+            Assert.Contains("ManureNum : " + u.manure, result);
+            Run("tap ResultReward/Next");
+            Assert.Equal("BATTLE", Run("scene"));
+            Run("tap AreaIconBattleField");
+            Assert.Equal(won, Player.Game.Resolve("0001/ClearIcon") != null);
+        }
+
+        /// <summary>J15: an account past the battle tutorial opens the map with the end movie; when it ends /tutorial/progress/end records the tutorial finished and the footer is free.</summary>
+        [Fact]
+        public void TutorialEndIsRecordedOnTheMap()
+        {
+            StartWithDeck(clearBits: (int)Tutorial.State.END);
+            Run("wait 30");
+            Assert.NotEqual(0, GameServer.Server.account.user.tutorial_progress & (int)Tutorial.State.END);
+            Run("tap Home");
+            Assert.Equal("HOME", Run("scene"));
+        }
+
         /// <summary>J60: on the player's turn Withdraw asks first (No keeps the battle on); Yes ends it, and the result sent counts as a loss.</summary>
         [Fact]
         public void WithdrawAfterConfirmCountsAsALoss()
