@@ -11,14 +11,17 @@ namespace Tests
     [Collection("engine")]
     public class BattleJobTests : Play
     {
-        /// <summary>A finished account whose deck 0 holds the first four cards; HOME open again.</summary>
-        void StartWithDeck(int stamina = -1, int gems = -1, int clearBits = 0)
+        /// <summary>A finished account whose deck 0 holds the strong cards at their level cap (the first the leader), then the first four cards or the given ones; HOME open again.</summary>
+        void StartWithDeck(int stamina = -1, int gems = -1, int clearBits = 0, int[] cards = null, int[] strong = null)
         {
             StartFinishedAccount();
             var a = GameServer.Server.account;
             a.user.tutorial_progress &= ~clearBits;
             var now = GameServer.Server.Now();
-            for (int i = 0; i < 4; i++) a.decks[0].cards[i] = a.AddCard(1 + i, 0, now).card_id;
+            strong = strong ?? new int[0];
+            cards = cards ?? new[] { 1, 2, 3, 4 };
+            for (int i = 0; i < strong.Length; i++) { var c = a.AddCard(strong[i], 60, now); c.exp = 1000000; a.decks[0].cards[i] = c.card_id; }
+            for (int i = 0; i < cards.Length; i++) a.decks[0].cards[strong.Length + i] = a.AddCard(cards[i], 0, now).card_id;
             // stamina is the client's cap less the points still to recover
             if (stamina >= 0) a.user.stamina_recovery_end_at = GameServer.Account.Fmt(now.AddSeconds((a.StaminaCap - stamina) * GlobalDefine.STAMINA_RECOVERY_SEC));
             if (gems >= 0) { a.user.free_coin = gems; a.user.pay_coin = 0; a.user.tapjoy_coin = 0; }
@@ -126,78 +129,198 @@ namespace Tests
             Assert.Equal("BATTLE_FIELD", Run("scene"));
         }
 
-        /// <summary>The player's turns until the battle ends: press a living unit, drag it onto the first cell lit for it; the enemy's turns pass.</summary>
+        /// <summary>
+        /// The player's turn (waiting for it): of the cells the code lights for each unit whose icon drags, the drag that
+        /// fells the enemy leader, else one that fells another enemy, else an attack, else a step towards the enemy leader;
+        /// the own leader steps only when no other unit can (moveOnly: only steps onto empty cells).
+        /// </summary>
+        string Turn(bool moveOnly = false)
+        {
+            var bc = BattleFieldController.getComponent();
+            if (!WaitForPlayerTurn()) return "";
+            string best = null; int bestScore = int.MinValue;
+            var enemyLeader = bc.enemyDeck.leader;
+            foreach (var ch in bc.playerDeck.aliveList)
+            {
+                if (!ch.GetComponentInChildren<BattleIconDrag>().enabled) continue;
+                ch.highlight.showHighlight(ch.battlePosId, ch.moves, true);
+                for (int k = 1; k <= BattleDefine.FIELD_SIZE; k++)
+                {
+                    if (Player.Game.Resolve("BattleMainLight/" + k) == null) continue;
+                    var t = bc.getCardData(k - 1);
+                    if (moveOnly && t != null) continue;
+                    int distance = Math.Abs((k - 1) / 3 - enemyLeader.battlePosId / 3) + Math.Abs((k - 1) % 3 - enemyLeader.battlePosId % 3);
+                    int score = t == null ? (ch == bc.playerDeck.leader ? -5 : 10 - distance) : t.hp <= ch.attack ? (t == enemyLeader ? 100 : 50) : 20;
+                    if (score > bestScore) { bestScore = score; best = ch.name + "/CharaIcon/BattleCharaIcon BattleMainLight/" + k; }
+                }
+                ch.highlight.hideHighlight();
+            }
+            return best == null ? "" : Run("drag " + best);
+        }
+
+        /// <summary>Waits (at most ten waits) until the player may act; false when the battle ended first.</summary>
+        bool WaitForPlayerTurn()
+        {
+            var bc = BattleFieldController.getComponent();
+            for (int n = 0; n < 10 && Run("scene") == "BATTLE_FIELD" && !bc.GetComponent<PhaseGameResult>().enabled && !(bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled); n++) Run("wait 10");
+            return bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled;
+        }
+
+        /// <summary>The player's turns until the battle ends; the enemy's turns pass.</summary>
         string Fight(int maxTurns)
         {
             var trace = new System.Text.StringBuilder();
             for (int n = 0; n < maxTurns && Run("scene") == "BATTLE_FIELD" && !BattleFieldController.getComponent().GetComponent<PhaseGameResult>().enabled; n++)
             {
-                var bc = BattleFieldController.getComponent();
-                if (bc != null && bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled)
-                {
-                    for (int i = 7; i <= 12; i++)
-                    {
-                        var unit = GameObject.Find("CharaIcon" + i.ToString("00"));
-                        if (unit == null || !unit.GetComponent<BattleChara>().isAlive) continue;
-                        string icon = "CharaIcon" + i.ToString("00") + "/CharaIcon/BattleCharaIcon";
-                        // the cells a press lights for this unit, as the code lights them
-                        var ch = unit.GetComponent<BattleChara>();
-                        ch.highlight.showHighlight(ch.battlePosId, ch.moves, true);
-                        string lit = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(1, 12), k => "BattleMainLight/" + k), k => Player.Game.Resolve(k) != null);
-                        ch.highlight.hideHighlight();
-                        if (lit == null) continue;
-                        trace.Append(Run("drag " + icon + " " + lit)).Append('\n');
-                        break;
-                    }
-                }
+                trace.Append(Turn()).Append('\n');
                 Run("wait 10");
             }
             return trace.ToString();
         }
 
-        /// <summary>J59, J61: a battle fought by dragging units to their lit cells ends (whoever opens); the tap sends /battle/result with the code's result, the server counts it on the stage, and the score goes to the ranking.</summary>
-        [Fact]
-        public void BattleFoughtToItsEndSendsTheResult()
+        /// <summary>This week's ranking score as the game reads it from the Lobi stand-in.</summary>
+        long RankingScore()
         {
-            StartWithDeck();
+            string score = null;
+            var lobi = calvonor.SingletonMono<Lobi>.instance;
+            lobi.StartCoroutine(lobi.getRankingThisWeek("1000", r => { score = r.result.self_order.score; return Empty(); }));
+            Run("wait 1");
+            return string.IsNullOrEmpty(score) ? 0 : long.Parse(score);
+        }
+
+        static System.Collections.IEnumerator Empty() { yield break; }
+
+        /// <summary>A strong deck against stage 1-1: leaders of level cap, the rest as given.</summary>
+        static readonly int[] Strong = { 6, 5, 6 };
+
+        /// <summary>J59, J61: a battle won by dragging units onto the enemies the code lights: the tap sends /battle/result as a win with its achievement, the server counts it on the stage and opens the next, and the ranking score grows by three times the stage's cost.</summary>
+        [Fact]
+        public void AWonBattleSendsTheWinAndItsScore()
+        {
+            StartWithDeck(cards: new int[0], strong: Strong);
+            long score = RankingScore();
             OpenStage();
             Run("tap StartBattle");
             Assert.Contains("dragged 60_Battle/CharaIcon", Fight(40));
-            var bc = BattleFieldController.getComponent();
-            Assert.True(bc.GetComponent<PhaseGameResult>().enabled);
-            var result = bc.result;
+            Assert.Equal(BattleDefine.Result.WIN, BattleFieldController.getComponent().result);
             Run("tap 60_Battle");
-            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
-            Assert.Equal(1, result == BattleDefine.Result.WIN ? row.win_count : result == BattleDefine.Result.DRAW ? row.draw_count : row.lose_count);
+            var rows = GameServer.Server.account.questsPer;
+            var row = System.Linq.Enumerable.Single(rows, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            Assert.Equal(1, row.win_count);
+            Assert.True(row.is_achieved_kill_king || row.is_achieved_kill_all || row.is_achieved_capture || row.is_achieved_stalemate);
+            Assert.Contains(rows, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 2);
             string log = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "player.log"));
             Assert.Contains("Call : http://127.0.0.1:60100/battle/result/1/1/1", log);
-            Assert.Contains("{\"status_code\":\"0\",\"result\":{\"success\":\"1\"}}", log);
             Assert.DoesNotContain("Can't find skill", log);
+            Assert.Equal(score + 3 * 3, RankingScore());
         }
 
-        /// <summary>J62: after the result is sent the result scene shows the user's and each unit's exp and the header's water and manure as the account holds them; Next opens the map, the stage marked cleared after a win.</summary>
+        /// <summary>J59: a lone weak leader against stage 1-1 loses; the result counts as a loss and adds nothing to the ranking score.</summary>
         [Fact]
-        public void ResultSceneShowsGainsAndLeavesForTheMap()
+        public void ALostBattleCountsAsALoss()
         {
-            StartWithDeck();
-            int exp = GameServer.Server.account.user.exp;
+            StartWithDeck(cards: new[] { 1 });
+            long score = RankingScore();
             OpenStage();
             Run("tap StartBattle");
             Fight(40);
-            bool won = BattleFieldController.getComponent().result == BattleDefine.Result.WIN;
+            Assert.Equal(BattleDefine.Result.LOSE, BattleFieldController.getComponent().result);
+            Run("tap 60_Battle");
+            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            Assert.Equal(new[] { 0, 1 }, new[] { row.win_count, row.lose_count });
+            Assert.Equal(score, RankingScore());
+        }
+
+        /// <summary>J62: after a win the result scene shows the exp and the user's level-up, the clear reward's dialog and a dropped seed as the code computed them, and the account holds them; Next opens the map with the stage marked cleared.</summary>
+        [Fact]
+        public void WonResultSceneShowsGainsAndLeavesForTheClearedMap()
+        {
+            StartWithDeck(cards: new[] { 1 }, strong: Strong);
+            var a = GameServer.Server.account;
+            a.user.exp = 15;   // 5 short of level 2
+            int gems = a.Gems;
+            OpenStage();
+            Run("tap StartBattle");
+            Fight(40);
+            Assert.Equal(BattleDefine.Result.WIN, BattleFieldController.getComponent().result);
             Run("tap 60_Battle");
             Run("wait 20");
             Assert.Equal("BATTLE_RESULT", Run("scene"));
-            var u = GameServer.Server.account.user;
             string result = Screen();
-            Assert.Contains("GetPlayerExpNum : +" + (u.exp - exp) + "EXP", result);
-            Assert.Contains("GetExpNum : +", result);
-            Assert.Contains("WaterNum : " + u.water, result);
-            Assert.Contains("ManureNum : " + u.manure, result);
+            Assert.Contains("GetPlayerExpNum : +10EXP", result);
+            Assert.Contains("PlayerLvNum : 2", result);
+            Assert.Contains("WaterNum : " + a.user.water, result);
+            Assert.Contains("Title : Stage achievement ", result);
+            Assert.Equal(gems + 1, a.Gems);
+            var seeds = BattleData.instance.reward.reward.dropSeedList;
+            Run("tap OkSmall");
             Run("tap ResultReward/Next");
+            if (seeds.Count > 0)
+            {
+                Assert.Contains("WordsText : Result get seed: ", Screen());
+                Assert.True(a.seeds[seeds[0].seedId] > 0);
+                Run("tap SeedImage");
+                Run("wait 1");
+                Run("tap SeedImage");
+            }
+            Run("wait 10");
             Assert.Equal("BATTLE", Run("scene"));
             Run("tap AreaIconBattleField");
-            Assert.Equal(won, Player.Game.Resolve("0001/ClearIcon") != null);
+            Assert.NotNull(Player.Game.Resolve("0001/ClearIcon"));
+            Assert.Contains("StageName : Stage 1-2", Screen());
+        }
+
+        /// <summary>J59: the last turn of a stage's turn limit (stage 1-3: 20 turns, shown on the field) ends in a loss when the player's turn ends.</summary>
+        [Fact]
+        public void TheTurnLimitRunningOutIsALoss()
+        {
+            StartWithDeck(cards: new[] { 4 }, strong: Strong);
+            var a = GameServer.Server.account;
+            foreach (int stage in new[] { 2, 3 }) a.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = stage, is_new = false });
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Run("tap smallConfirmDialog/Ok/OkSmall");
+            Run("tap Battle");
+            Run("tap AreaIconBattleField");
+            Run("tap 0003/SelectStageItemBg");
+            Run("tap StartBattle");
+            Assert.Contains("TurnNum : 20", Screen());
+            var deck = (BattleDeckPlayer)BattleFieldController.getComponent().playerDeck;
+            deck.turnLimit = 1;   // the 20th turn
+            Turn(moveOnly: true);
+            Run("wait 10");
+            Assert.Equal(BattleDefine.Result.LOSE, BattleFieldController.getComponent().result);
+        }
+
+        /// <summary>J59: past the penalty turn without an attack (for a user above the penalty level) every living card takes the same penalty damage (or falls); when it fells both leaders the battle is a draw, and the result counts one.</summary>
+        [Fact]
+        public void APenaltyThatFellsBothLeadersIsADraw()
+        {
+            StartWithDeck(cards: new int[0], strong: Strong);
+            GameServer.Server.account.user.exp = 100000;
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Run("tap smallConfirmDialog/Ok/OkSmall");
+            OpenStage();
+            Run("tap StartBattle");
+            Assert.True(WaitForPlayerTurn());
+            var bc = BattleFieldController.getComponent();
+            bc.penalty.penaltyCount = BattleDefine.PENALTY_TURN - 1;
+            bc.playerDeck.leader.hp = 1;
+            bc.enemyDeck.leader.hp = 1;
+            var others = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(bc.charaList, c => c.isAlive && c != bc.playerDeck.leader && c != bc.enemyDeck.leader));
+            var before = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(others, c => c.hp));
+            Turn(moveOnly: true);
+            Run("wait 10");
+            Assert.Equal(BattleDefine.Result.DRAW, bc.result);
+            // the same damage to each, a card with less hp left felled
+            var lost = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(others, (c, i) => before[i] - c.hp));
+            int damage = System.Linq.Enumerable.Max(lost);
+            Assert.True(damage > 0);
+            Assert.Equal(System.Linq.Enumerable.Select(before, hp => Math.Min(hp, damage)), lost);
+            Run("tap 60_Battle");
+            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            Assert.Equal(1, row.draw_count);
         }
 
         /// <summary>J15: an account past the battle tutorial opens the map with the end movie; when it ends /tutorial/progress/end records the tutorial finished and the footer is free.</summary>

@@ -16,8 +16,8 @@ namespace UnityEngine
         // fields: a component's serialized references to other objects of the scene (field name -> path, or path#Type for one of several components there; "" leaves it null, as a scene whose code sets the field itself; an array of assets: their names, comma-separated; a number field: its value; an array of components: their objects' paths, comma-separated).
         // rows: a list whose rows the code makes; a child looked up there is found once made (the objects listed under it are there).
         // real: the object holds only what the table lists and the code adds (no blank children or components).
-        // tag: the object's tag.
-        class SceneObject { public string path; public string[] components; public bool active = true; public Dictionary<string, string> fields; public bool rows, real; public string tag; }
+        // tag: the object's tag. position: its local x, y (where the code reads places from the scene).
+        class SceneObject { public string path; public string[] components; public bool active = true; public Dictionary<string, string> fields; public bool rows, real; public string tag; public float[] position; }
         class Scene { public string name; public List<SceneObject> objects = new List<SceneObject>(); }
 
         static List<Scene> s_Scenes = new List<Scene>();
@@ -49,6 +49,7 @@ namespace UnityEngine
                 if (so.rows) go.transform.m_Rows = true;
                 if (so.real) go.m_Placeholder = false;
                 if (so.tag != null) go.tag = so.tag;
+                if (so.position != null) go.transform.localPosition = new Vector3(so.position[0], so.position[1], 0f);
                 foreach (var typeName in so.components ?? new string[0])
                 {
                     var t = Engine.FindType(typeName);
