@@ -270,17 +270,22 @@ namespace Tests
             Assert.Contains("StageName : Stage 1-2", Screen());
         }
 
-        /// <summary>J59: the last turn of a stage's turn limit (stage 1-3: 20 turns, shown on the field) ends in a loss when the player's turn ends.</summary>
-        [Fact]
-        public void TheTurnLimitRunningOutIsALoss()
+        /// <summary>A strong deck with card 4 (what stage 1-3's limitation asks), stages 1-2 and 1-3 open; the map open.</summary>
+        void StartAtAreasLastStage()
         {
             StartWithDeck(cards: new[] { 4 }, strong: Strong);
-            var a = GameServer.Server.account;
-            foreach (int stage in new[] { 2, 3 }) a.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = stage, is_new = false });
+            foreach (int stage in new[] { 2, 3 }) GameServer.Server.account.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = stage });
             Restart();
             Run("tap TitleTopSD.psd");
             Run("tap smallConfirmDialog/Ok/OkSmall");
             Run("tap Battle");
+        }
+
+        /// <summary>J59: the last turn of a stage's turn limit (stage 1-3: 20 turns, shown on the field) ends in a loss when the player's turn ends.</summary>
+        [Fact]
+        public void TheTurnLimitRunningOutIsALoss()
+        {
+            StartAtAreasLastStage();
             Run("tap AreaIconBattleField");
             Run("tap 0003/SelectStageItemBg");
             Run("tap StartBattle");
@@ -290,6 +295,24 @@ namespace Tests
             Turn(moveOnly: true);
             Run("wait 10");
             Assert.Equal(BattleDefine.Result.LOSE, BattleFieldController.getComponent().result);
+        }
+
+        /// <summary>J54, J62: winning an area's last stage opens the next area: back on the map it shows, and its stage list opens.</summary>
+        [Fact]
+        public void WinningAnAreasLastStageOpensTheNextArea()
+        {
+            StartAtAreasLastStage();
+            Assert.DoesNotContain("Area002", Screen());
+            Run("tap AreaIconBattleField");
+            Run("tap 0003/SelectStageItemBg");
+            Run("tap StartBattle");
+            Fight(40);
+            Assert.Equal(BattleDefine.Result.WIN, BattleFieldController.getComponent().result);
+            foreach (var command in new[] { "tap 60_Battle", "wait 20", "tap OkSmall", "tap ResultReward/Next", "tap SeedImage", "wait 1", "tap SeedImage", "wait 10" }) Run(command);
+            Assert.Equal("BATTLE", Run("scene"));
+            Run("tap Area002");
+            Assert.Contains("CaptionSelectStage : Pest Woods", Screen());
+            Assert.Contains("StageName : Stage 2-1", Screen());
         }
 
         /// <summary>J59: past the penalty turn without an attack (for a user above the penalty level) every living card takes the same penalty damage (or falls); when it fells both leaders the battle is a draw, and the result counts one.</summary>
