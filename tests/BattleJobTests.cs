@@ -76,6 +76,51 @@ namespace Tests
             Assert.Contains("StageStory : Battle 1-1.", Screen());
         }
 
+        /// <summary>J55: a stage whose cost is over the stamina cap (stage 2-3 costs 25, a level 1 cap is 21) is refused, and no sortie screen opens.</summary>
+        [Fact]
+        public void AStageCostOverTheStaminaCapIsRefused()
+        {
+            StartWithDeck();
+            foreach (int stage in new[] { 1, 2, 3 }) GameServer.Server.account.questsPer.Add(new DbClearData { world_id = 1, area_id = 2, stage_id = stage });
+            Run("tap Battle");
+            Run("tap Area002");
+            Assert.Contains("StageName : Stage 2-3", Screen());
+            Run("tap 0003/SelectStageItemBg");
+            Assert.Contains("Body : Battle map not enough stamina cap.", Screen());
+            Assert.DoesNotContain("StageStory : Battle 2-3.", Screen());
+        }
+
+        /// <summary>J56: a held stamina item is offered before gems; Yes uses one on the server and fills the stamina.</summary>
+        [Fact]
+        public void NoStaminaRecoversWithAHeldItemFirst()
+        {
+            StartWithDeck(stamina: 0, gems: 100);
+            GameServer.Account.Add(GameServer.Server.account.items, (int)GlobalDefine.ItemType.STAMINA, 1);
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Run("tap smallConfirmDialog/Ok/OkSmall");
+            OpenStage();
+            Assert.Contains("Body : Battle map not enough stamina: Stamina Drink 1", Screen());
+            Run("tap YesNo/YesSmall");
+            var a = GameServer.Server.account;
+            Assert.Equal(new[] { 0, 100 }, new[] { a.ItemRow((int)GlobalDefine.ItemType.STAMINA).count, a.Gems });
+            Assert.True(GameServer.Account.Parse(a.user.stamina_recovery_end_at) <= GameServer.Server.Now());
+        }
+
+        /// <summary>J56: with neither an item nor the gems, Yes says so and its Yes leads to the shop's gem page.</summary>
+        [Fact]
+        public void NoStaminaAndNoGemsLeadsToTheGemShop()
+        {
+            StartWithDeck(stamina: 0, gems: 0);
+            OpenStage();
+            Run("tap YesNo/YesSmall");
+            Assert.Contains("Body : Battle map error no gem.", Screen());
+            Run("tap YesNo2/YesSmallRed");
+            Run("wait 3");
+            Assert.Equal("SHOP", Run("scene"));
+            Assert.Contains("MessageSelectChara : Footer shop gem shop.", Screen());
+        }
+
         /// <summary>J58: the sortie spends the stage's stamina on the server, saves the battle and opens the field with both decks.</summary>
         [Fact]
         public void SortieSpendsStaminaAndOpensBattleField()
