@@ -121,7 +121,7 @@ namespace Tests
             Assert.Contains("MessageSelectChara : Footer shop gem shop.", Screen());
         }
 
-        /// <summary>J58: the sortie spends the stage's stamina on the server, saves the battle and opens the field with both decks.</summary>
+        /// <summary>J58: the sortie spends the stage's stamina on the server, saves the battle and opens the field with both decks, whose units show their cards when tapped.</summary>
         [Fact]
         public void SortieSpendsStaminaAndOpensBattleField()
         {
@@ -136,6 +136,11 @@ namespace Tests
             string field = Screen();
             Assert.Contains("PlayerName : Deck1", field);
             Assert.Contains("PlayerName : Enemy 1-1 deck ", field);
+            // J59: a tap on a unit shows its card
+            Assert.True(WaitForPlayerTurn());
+            Assert.DoesNotContain("CharaName : Red Tomato", Screen());
+            Run("tap 60_Battle/CharaIcon07/CharaIcon/BattleCharaIcon");
+            Assert.Contains("CharaName : Red Tomato", Screen());
         }
 
         /// <summary>J58's check: with an empty deck the sortie is refused and no stamina is spent.</summary>
@@ -151,7 +156,7 @@ namespace Tests
             Assert.Equal(end, GameServer.Server.account.user.stamina_recovery_end_at);
         }
 
-        /// <summary>J57: the sortie screen's EditDeck saves the decks and opens CHARA's deck edit.</summary>
+        /// <summary>J57: the sortie screen's EditDeck saves the decks and opens CHARA's deck edit; its Back returns to the same sortie screen.</summary>
         [Fact]
         public void EditDeckFromSortieOpensChara()
         {
@@ -160,6 +165,10 @@ namespace Tests
             Run("tap 00/EditDeck");
             Assert.Equal("CHARA", Run("scene"));
             Assert.Contains("Deck1", Screen());
+            Run("tap DeckEditDeck/Back");
+            Run("wait 3");
+            Assert.Equal("BATTLE", Run("scene"));
+            Assert.Contains("StageStory : Battle 1-1.", Screen());
         }
 
         /// <summary>J13: an account before the battle tutorial opens the map guided: area icon, stage, start; the sortie opens the field.</summary>
