@@ -11,7 +11,7 @@ namespace Tests
     [Collection("engine")]
     public class BattleJobTests : Play
     {
-        /// <summary>A finished account whose deck 0 holds the strong cards at their level cap (the first the leader), then the first four cards or the given ones; HOME open again.</summary>
+        /// <summary>A finished account whose deck 0 holds the strong cards at their level cap (the last the leader), then the first four cards or the given ones; HOME open again.</summary>
         void StartWithDeck(int stamina = -1, int gems = -1, int clearBits = 0, int[] cards = null, int[] strong = null)
         {
             StartFinishedAccount();
@@ -21,6 +21,7 @@ namespace Tests
             strong = strong ?? new int[0];
             cards = cards ?? new[] { 1, 2, 3, 4 };
             for (int i = 0; i < strong.Length; i++) { var c = a.AddCard(strong[i], 60, now); c.exp = 1000000; a.decks[0].cards[i] = c.card_id; }
+            if (strong.Length > 0) a.decks[0].leader_index = strong.Length - 1;
             for (int i = 0; i < cards.Length; i++) a.decks[0].cards[strong.Length + i] = a.AddCard(cards[i], 0, now).card_id;
             // stamina is the client's cap less the points still to recover
             if (stamina >= 0) a.user.stamina_recovery_end_at = GameServer.Account.Fmt(now.AddSeconds((a.StaminaCap - stamina) * GlobalDefine.STAMINA_RECOVERY_SEC));
@@ -138,9 +139,9 @@ namespace Tests
             Assert.Contains("PlayerName : Enemy 1-1 deck ", field);
             // J59: a tap on a unit shows its card
             Assert.True(WaitForPlayerTurn());
-            Assert.DoesNotContain("CharaName : Red Tomato", Screen());
-            Run("tap 60_Battle/CharaIcon07/CharaIcon/BattleCharaIcon");
-            Assert.Contains("CharaName : Red Tomato", Screen());
+            Assert.DoesNotContain("CharaName : Green Pepper", Screen());
+            Run("tap 60_Battle/CharaIcon08/CharaIcon/BattleCharaIcon");
+            Assert.Contains("CharaName : Green Pepper", Screen());
         }
 
         /// <summary>J58's check: with an empty deck the sortie is refused and no stamina is spent.</summary>
@@ -184,9 +185,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// The player's turn (waiting for it): of the cells the code lights for each unit whose icon drags, the drag that
-        /// fells the enemy leader, else one that fells another enemy, else an attack, else a step towards the enemy leader;
-        /// the own leader steps only when no other unit can (moveOnly: only steps onto empty cells).
+        /// The player's turn (waiting for it): of the cells the code lights for each unit whose icon takes a touch and drags, the drag that
+        /// fells (or else hits) the enemy leader, else an attack on an enemy that can reach the own leader (felling it first), else one that
+        /// fells another enemy, else an attack, else the step that comes nearest the enemy leader (by the unit furthest off);
+        /// the own leader keeps out of reach unless it fells the enemy leader or no other unit can act (moveOnly: only
+        /// steps onto empty cells).
         /// </summary>
         string Turn(bool moveOnly = false)
         {
@@ -196,15 +199,22 @@ namespace Tests
             var enemyLeader = bc.enemyDeck.leader;
             foreach (var ch in bc.playerDeck.aliveList)
             {
-                if (!ch.GetComponentInChildren<BattleIconDrag>().enabled) continue;
+                if (!ch.GetComponentInChildren<BattleIconDrag>().enabled || !ch.thumImage.charaThumbImage.collider.enabled) continue;
                 ch.highlight.showHighlight(ch.battlePosId, ch.moves, true);
                 for (int k = 1; k <= BattleDefine.FIELD_SIZE; k++)
                 {
                     if (Player.Game.Resolve("BattleMainLight/" + k) == null) continue;
                     var t = bc.getCardData(k - 1);
                     if (moveOnly && t != null) continue;
-                    int distance = Math.Abs((k - 1) / 3 - enemyLeader.battlePosId / 3) + Math.Abs((k - 1) % 3 - enemyLeader.battlePosId % 3);
-                    int score = t == null ? (ch == bc.playerDeck.leader ? -5 : 10 - distance) : t.hp <= ch.attack ? (t == enemyLeader ? 100 : 50) : 20;
+                    int closer = Distance(ch.battlePosId, enemyLeader.battlePosId) - Distance(k - 1, enemyLeader.battlePosId);
+                    bool threat = t != null && t.getCanMoveIndexs().Contains(bc.playerDeck.leader.battlePosId);
+                    int score;
+                    if (t == enemyLeader) score = t.hp <= ch.attack ? 1000 : 950;
+                    else if (ch == bc.playerDeck.leader) score = t == null ? -50 : -100;
+                    // a step: the nearer it comes the better, the unit furthest off first (so that several close in)
+                    else if (t == null) score = 50 + 10 * closer + Distance(ch.battlePosId, enemyLeader.battlePosId);
+                    else if (threat) score = t.hp <= ch.attack ? 900 : 800;
+                    else score = t.hp <= ch.attack ? 500 : 200;
                     if (score > bestScore) { bestScore = score; best = ch.name + "/CharaIcon/BattleCharaIcon BattleMainLight/" + k; }
                 }
                 ch.highlight.hideHighlight();
@@ -212,11 +222,15 @@ namespace Tests
             return best == null ? "" : Run("drag " + best);
         }
 
+        /// <summary>Steps between two cells of the field.</summary>
+        static int Distance(int a, int b) { return Math.Abs(a / 3 - b / 3) + Math.Abs(a % 3 - b % 3); }
+
         /// <summary>Waits (at most ten waits) until the player may act; false when the battle ended first.</summary>
         bool WaitForPlayerTurn()
         {
             var bc = BattleFieldController.getComponent();
             for (int n = 0; n < 10 && Run("scene") == "BATTLE_FIELD" && !bc.GetComponent<PhaseGameResult>().enabled && !(bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled); n++) Run("wait 10");
+            Run("wait 1");   // the turn's start settles (a guide shows, the buttons are set) before the player acts
             return bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled;
         }
 
@@ -244,8 +258,8 @@ namespace Tests
 
         static System.Collections.IEnumerator Empty() { yield break; }
 
-        /// <summary>A strong deck against stage 1-1: leaders of level cap, the rest as given.</summary>
-        static readonly int[] Strong = { 6, 5, 6 };
+        /// <summary>A strong deck: four cards at their level cap, the leader (card 4, which stage 1-3 asks for) on the back row.</summary>
+        static readonly int[] Strong = { 5, 5, 5, 4 };
 
         /// <summary>J59, J61: a battle won by dragging units onto the enemies the code lights: the tap sends /battle/result as a win with its achievement, the server counts it on the stage and opens the next, and the ranking score grows by three times the stage's cost.</summary>
         [Fact]
@@ -324,10 +338,10 @@ namespace Tests
             Assert.Contains("StageName : Stage 1-2", Screen());
         }
 
-        /// <summary>A strong deck with card 4 (what stage 1-3's limitation asks), stages 1-2 and 1-3 open; the map open.</summary>
+        /// <summary>The strong deck, stages 1-2 and 1-3 open; the map open.</summary>
         void StartAtAreasLastStage()
         {
-            StartWithDeck(cards: new[] { 4 }, strong: Strong);
+            StartWithDeck(cards: new int[0], strong: Strong);
             foreach (int stage in new[] { 2, 3 }) GameServer.Server.account.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = stage });
             Restart();
             Run("tap TitleTopSD.psd");

@@ -104,6 +104,8 @@ public class UICamera : MonoBehaviour
         Notify(from, "OnDragStart", null);
         // The movement, in the local space of the dragged object's parent, that brings it onto the target.
         Vector3 delta = Vector3.zero;
+        // a target the press did not show (an unlit cell) is not under the finger: the drop lands on nothing
+        if (to != null && !to.activeInHierarchy) to = null;
         if (to != null)
         {
             Transform parent = from.transform.parent;
