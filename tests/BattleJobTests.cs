@@ -28,10 +28,22 @@ namespace Tests
             if (gems >= 0) { a.user.free_coin = gems; a.user.pay_coin = 0; a.user.tapjoy_coin = 0; }
             // the skill prefabs come as content from the title's download
             GameServer.Server.DlcFiles = new[] { "1/SkillPrefabs.unity3d" };
+            Reopen();
+            Assert.Equal(clearBits == 0 ? "HOME" : "BATTLE", Run("scene"));
+        }
+
+        /// <summary>Quits and starts the Player again on the account as the server holds it: the title, the content's dialog.</summary>
+        void Reopen()
+        {
             Restart();
             Run("tap TitleTopSD.psd");
             Run("tap smallConfirmDialog/Ok/OkSmall");
-            Assert.Equal(clearBits == 0 ? "HOME" : "BATTLE", Run("scene"));
+        }
+
+        /// <summary>The server's record of stage 1-1 for the account.</summary>
+        static DbClearData Stage11()
+        {
+            return System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
         }
 
         void OpenStage()
@@ -97,9 +109,7 @@ namespace Tests
         {
             StartWithDeck(stamina: 0, gems: 100);
             GameServer.Account.Add(GameServer.Server.account.items, (int)GlobalDefine.ItemType.STAMINA, 1);
-            Restart();
-            Run("tap TitleTopSD.psd");
-            Run("tap smallConfirmDialog/Ok/OkSmall");
+            Reopen();
             OpenStage();
             Assert.Contains("Body : Battle map not enough stamina: Stamina Drink 1", Screen());
             Run("tap YesNo/YesSmall");
@@ -273,7 +283,7 @@ namespace Tests
             Assert.Equal(BattleDefine.Result.WIN, BattleFieldController.getComponent().result);
             Run("tap 60_Battle");
             var rows = GameServer.Server.account.questsPer;
-            var row = System.Linq.Enumerable.Single(rows, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            var row = Stage11();
             Assert.Equal(1, row.win_count);
             Assert.True(row.is_achieved_kill_king || row.is_achieved_kill_all || row.is_achieved_capture || row.is_achieved_stalemate);
             Assert.Contains(rows, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 2);
@@ -294,7 +304,7 @@ namespace Tests
             Fight(40);
             Assert.Equal(BattleDefine.Result.LOSE, BattleFieldController.getComponent().result);
             Run("tap 60_Battle");
-            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            var row = Stage11();
             Assert.Equal(new[] { 0, 1 }, new[] { row.win_count, row.lose_count });
             Assert.Equal(score, RankingScore());
         }
@@ -343,9 +353,7 @@ namespace Tests
         {
             StartWithDeck(cards: new int[0], strong: Strong);
             foreach (int stage in new[] { 2, 3 }) GameServer.Server.account.questsPer.Add(new DbClearData { world_id = 1, area_id = 1, stage_id = stage });
-            Restart();
-            Run("tap TitleTopSD.psd");
-            Run("tap smallConfirmDialog/Ok/OkSmall");
+            Reopen();
             Run("tap Battle");
         }
 
@@ -389,9 +397,7 @@ namespace Tests
         {
             StartWithDeck(cards: new int[0], strong: Strong);
             GameServer.Server.account.user.exp = 100000;
-            Restart();
-            Run("tap TitleTopSD.psd");
-            Run("tap smallConfirmDialog/Ok/OkSmall");
+            Reopen();
             OpenStage();
             Run("tap StartBattle");
             Assert.True(WaitForPlayerTurn());
@@ -410,7 +416,7 @@ namespace Tests
             Assert.True(damage > 0);
             Assert.Equal(System.Linq.Enumerable.Select(before, hp => Math.Min(hp, damage)), lost);
             Run("tap 60_Battle");
-            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            var row = Stage11();
             Assert.Equal(1, row.draw_count);
         }
 
@@ -433,7 +439,7 @@ namespace Tests
             OpenStage();
             Run("tap StartBattle");
             var bc = BattleFieldController.getComponent();
-            for (int n = 0; n < 10 && !(bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled); n++) Run("wait 10");
+            WaitForPlayerTurn();
             Run("tap BattleHeaderMenu/Withdraw");
             Assert.Contains("Body : Battle field warning escape.", Screen());
             Run("tap YesNo/NoSmall");
@@ -443,7 +449,7 @@ namespace Tests
             Assert.Equal(BattleDefine.Result.ESCAPE, bc.result);
             Run("wait 5");
             Run("tap 60_Battle");
-            var row = System.Linq.Enumerable.Single(GameServer.Server.account.questsPer, q => q.world_id == 1 && q.area_id == 1 && q.stage_id == 1);
+            var row = Stage11();
             Assert.Equal(1, row.lose_count);
         }
 
@@ -454,18 +460,15 @@ namespace Tests
             StartWithDeck();
             OpenStage();
             Run("tap StartBattle");
-            var bc = BattleFieldController.getComponent();
-            for (int n = 0; n < 10 && !(bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled); n++) Run("wait 10");
+            WaitForPlayerTurn();
             var saved = BattleData.instance.saveData;
             string turn = saved.state + "/" + saved.playerMana + "/" + saved.enemyMana;
-            Restart();
-            Run("tap TitleTopSD.psd");
-            Run("tap smallConfirmDialog/Ok/OkSmall");
+            Reopen();
             Assert.Contains("Body : Return to the unfinished battle?", Screen());
             Run("tap YesNo/YesSmall");
             Assert.Equal("BATTLE_FIELD", Run("scene"));
             Run("wait 10");
-            bc = BattleFieldController.getComponent();
+            var bc = BattleFieldController.getComponent();
             Assert.True(bc.isTurnPlayer && bc.GetComponent<PhaseSelectAction>().enabled);
             saved = BattleData.instance.saveData;
             Assert.Equal(turn, saved.state + "/" + saved.playerMana + "/" + saved.enemyMana);
