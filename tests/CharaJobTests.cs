@@ -239,6 +239,13 @@ namespace Tests
             Run("tap TitleTopSD.psd");
             Assert.Equal("CHARA", Run("scene"));
             Assert.Equal("[button disabled]", Shown("FooterMenu/Battle"));
+            // the tutorial's lock: the top's other entries do nothing
+            string top = Screen();
+            foreach (string entry in new[] { "CharaList", "CharaHybrid", "CharaSell", "CharaCollection" })
+            {
+                Tap(entry);
+                Assert.Equal(top, Screen());
+            }
 
             Tap("EditDeck");
             Tap(string.Format(Slot, "01") + "Empty");

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: UIButtonColor and UIButton (state, sprites per state, onClick).
+// Stand-in for the NGUI interface library: UIButtonColor and UIButton (state, sprites per state, onClick, the collider and enabled switches).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -88,6 +88,18 @@ public class UIButton : UIButtonColor
             }
             else enabled = value;
         }
+    }
+
+    // Turns only the button's collider on or off: taps stop reaching it, its look stays.
+    public void setColliderEnaibled(bool value)
+    {
+        collider.enabled = value;
+    }
+
+    // Enables or disables the button as NGUI does: collider and disabled colour together.
+    public void setEnabled(bool value)
+    {
+        isEnabled = value;
     }
 
     protected override void OnInit()
