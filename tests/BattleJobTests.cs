@@ -293,6 +293,34 @@ namespace Tests
             Assert.Equal(score + 3 * 3, RankingScore());
         }
 
+        /// <summary>J19: a week after a won battle, HOME shows the reward dialog with last week's rank and points and the incentive, once; the next start shows none.</summary>
+        [Fact]
+        public void J19_LastWeeksRankGetsItsRewardOnce()
+        {
+            StartWithDeck(cards: new int[0], strong: Strong);
+            OpenStage();
+            Run("tap StartBattle");
+            Fight(40);
+            Run("tap 60_Battle");
+            long score = RankingScore();
+            var a = GameServer.Server.account;
+            int gems = a.Gems;
+
+            GameServer.Server.ClockOffset = TimeSpan.FromDays(7);
+            Reopen();
+            Assert.Equal("HOME", Run("scene"));
+            string home = Screen();
+            Assert.Contains("LastWeekPointNum : " + score, home);
+            Assert.Contains("LastWeekRankNum : 1", home);
+            Assert.Contains("ItemNum : x10", home);
+            Assert.Equal(gems + 10 + 5, a.Gems);   // the incentive and the new day's login bonus
+
+            Reopen();
+            Assert.Equal("HOME", Run("scene"));
+            Assert.DoesNotContain("LastWeekPointNum", Screen());
+            Assert.Equal(gems + 15, a.Gems);
+        }
+
         /// <summary>J59: a lone weak leader against stage 1-1 loses; the result counts as a loss and adds nothing to the ranking score.</summary>
         [Fact]
         public void ALostBattleCountsAsALoss()

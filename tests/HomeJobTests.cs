@@ -166,28 +166,6 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_LastWeeksRankGetsItsRewardOnce()
-        {
-            Home();
-            var lobi = calvonor.SingletonMono<Lobi>.instance;
-            Kayac.Lobi.SDK.LobiRankingAPIBridge.ClockOffset = TimeSpan.FromDays(-7);   // a score of last week
-            try { lobi.StartCoroutine(lobi.sendScore("1000", 777, null)); Run("wait 1"); }
-            finally { Kayac.Lobi.SDK.LobiRankingAPIBridge.ClockOffset = TimeSpan.Zero; }
-            Account.unsentRankingWeeklies.Add(1000);
-            int gems = Account.Gems;
-
-            ReloadHome();
-            Assert.Equal("777", Shown("RankingRewardDialog/LastWeekPointNum"));
-            Assert.StartsWith("1", Shown("RankingRewardDialog/LastWeekRankNum"));
-            Assert.Equal(gems + 10, Account.Gems);
-            Assert.Empty(Account.unsentRankingWeeklies);
-
-            ReloadHome();
-            Assert.False(Visible("RankingRewardDialog"));
-            Assert.Equal(gems + 10, Account.Gems);
-        }
-
-        [Fact]
         public void J24_CommunityOpensTheLobiPageOutsideTheApp()
         {
             Home();

@@ -33,7 +33,7 @@ namespace GameServer
         public HashSet<string> usedSerials = new HashSet<string>();
         public HashSet<string> usedTransactions = new HashSet<string>();
         public bool invited;
-        public List<int> unsentRankingWeeklies = new List<int>();   // finished weekly rankings (Lobi ranking ids) whose reward is not given yet
+        public SortedSet<DateTime> rankingWeeks = new SortedSet<DateTime>();   // the weeks (their Monday) in which the player scored in the weekly ranking, until its reward is sent
         public int sessions;                       // session requests of this account (start, and the end sent to the same path)
         public string transferPassword;
         public DateTime transferValidAt;

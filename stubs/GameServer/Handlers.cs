@@ -22,6 +22,8 @@ namespace GameServer
         public static HashSet<string> InviteCodes = new HashSet<string> { "I123456789" };
         public static HttpItemData InviteIncentive = new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 20);
         public static HttpItemData[] LoginBonus = { new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 5) };
+        /// <summary>The Lobi ranking that a battle's score goes to (the client's ranking 1000); its weeks start on Monday, as the Lobi stand-in's.</summary>
+        public const int WEEKLY_RANKING_ID = 1000;
         public static HttpItemData[] WeeklyRankingIncentive = { new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 10) };
         public static HttpItemData CardBookReward = new HttpItemData((int)GlobalDefine.CategoryType.GEM, (int)GlobalDefine.ItemType.GEM, 5);
         public static DbGachaData[] Gachas = {
@@ -82,7 +84,7 @@ namespace GameServer
                     presents = a.presents.ToArray(), notices = a.notices.ToArray(), notice_entities = a.NoticeEntities() };
                 break;
             case "home":
-                if (c.Str(1) == "top") return HomeTop(a);
+                if (c.Str(1) == "top") return HomeTop(a, c.now);
                 if (c.Str(1) == "login_bonus") return LoginBonusReceive(a, c);
                 if (c.Str(1) == "notice") return OpenNotice(a, c);
                 if (c.Str(1) == "present") return ReceivePresents(a, c);
@@ -204,14 +206,14 @@ namespace GameServer
         }
 
         // ---- home ----
-        static HomeTopAPI.Response HomeTop(Account a)
+        static HomeTopAPI.Response HomeTop(Account a, DateTime now)
         {
             return new HomeTopAPI.Response {
                 user = a.user, mission_per = a.missionPer, mission_daily = a.missionDaily, quests_daily = a.questsDaily.ToArray(),
                 harvest_histories_daily = Account.HarvestRows(a.harvestDaily), mission_achieved_daily = Account.AchievedRows(a.missionAchievedDaily),
                 presents = a.presents.ToArray(), notices = a.notices.ToArray(), notice_entities = a.NoticeEntities(),
                 is_enable_lobi = EnableLobi, is_enable_lobi_ranking = EnableLobiRanking, is_enable_banner = EnableBanner, is_enable_tapjoy = EnableTapjoy,
-                unsent_ranking_weeklies = a.unsentRankingWeeklies.ToArray(), limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = EnableBanner ? Banners : new DbBannerData[0],
+                unsent_ranking_weeklies = a.rankingWeeks.Any(w => w.AddDays(7) <= now) ? new[] { WEEKLY_RANKING_ID } : new int[0], limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = EnableBanner ? Banners : new DbBannerData[0],
             };
         }
 
@@ -227,11 +229,11 @@ namespace GameServer
             return new HomeLoginBonusAPI.Response { user = a.user, bonuses = given.ToArray() };
         }
 
-        /// <summary>A finished week's reward, once: the incentive into the account (cards that do not fit into the presents).</summary>
+        /// <summary>The finished weeks' reward, once: the incentive into the account (cards that do not fit into the presents).</summary>
         static BaseAPI.ResponseBase RankingWeeklyIncentive(Account a, Call c)
         {
             var given = new List<HttpItemData>();
-            if (a.unsentRankingWeeklies.Remove(c.Int(2))) {
+            if (c.Int(2) == WEEKLY_RANKING_ID && a.rankingWeeks.RemoveWhere(w => w.AddDays(7) <= c.now) > 0) {
                 foreach (var it in WeeklyRankingIncentive) {
                     if (!a.Give(it.category_id, it.item_entity_id, it.count, c.now)) a.AddPresent("Weekly ranking", "", it.category_id, it.item_entity_id, it.count, c.now);
                     given.Add(it);
@@ -436,6 +438,7 @@ namespace GameServer
                 row.is_achieved_stalemate |= r.is_achieved_stalemate;
             }
             foreach (var u in r.unlock_stages ?? new BattleResultAPI.UnlockStage[0]) Clear(a.questsPer, u.world_id, u.area_id, u.stage_id);
+            if (r.battle_result >= 0) a.rankingWeeks.Add(c.now.Date.AddDays(-(((int)c.now.DayOfWeek + 6) % 7)));   // a win or a draw scores in this week's ranking
             return new BattleResultAPI.Response { user = a.user, deck_cards = DeckCards(a, r.use_deck_id), items = a.ItemRows(), seeds = a.SeedRows(),
                 quests_per = a.questsPer.ToArray(), quests_daily = a.questsDaily.ToArray(), card_books = a.cardBooks.ToArray() };
         }

@@ -216,8 +216,8 @@ namespace GameServer
             return -1;
         }
 
-        /// <summary>Added to the machine's clock: a test may move the server's time on, as the game's clock moves on while waiting.</summary>
-        public static TimeSpan ClockOffset = TimeSpan.Zero;
+        /// <summary>Added to the machine's clock: a test may move the server's time on, as the game's clock moves on while waiting. It is the Lobi stand-in's offset, so that one clock moves both.</summary>
+        public static TimeSpan ClockOffset { get { return Kayac.Lobi.SDK.LobiRankingAPIBridge.ClockOffset; } set { Kayac.Lobi.SDK.LobiRankingAPIBridge.ClockOffset = value; } }
 
         public static DateTime Now()
         {

@@ -27,7 +27,7 @@ namespace Kayac.Lobi.SDK
 			public long score;
 		}
 
-		/// <summary>Added to this device's clock for the days and weeks of sent scores (a test may send a score as of last week).</summary>
+		/// <summary>Added to the machine's clock for the days and weeks of sent scores; the server stand-in's clock reads the same offset, so that one clock moves both.</summary>
 		public static TimeSpan ClockOffset = TimeSpan.Zero;
 
 		/// <summary>The scores sent to each ranking, kept for the life of the process.</summary>
