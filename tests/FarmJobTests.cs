@@ -86,6 +86,28 @@ namespace Tests
         }
 
         [Fact]
+        public void J31_GrowthPowderEndsAGrowthAtOnce_WithoutOneItIsNotOffered()
+        {
+            const int GROWTH = (int)GlobalDefine.ItemType.GROWTH;
+            StartFarm(a => { a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 2, DateTime.Now); a.Give((int)GlobalDefine.CategoryType.ITEM, GROWTH, 1, DateTime.Now); });
+            Plant(0, VEGE_SEED);
+            Plant(1, VEGE_SEED);
+            int cards = Account.cards.Count;
+            Run("tap " + Block(0));
+            Run("tap UseItem");
+            Run("tap " + YES);
+            Assert.Equal(0, Account.items[GROWTH]);
+            Assert.Equal(0, ServerData.instance.userItemData.itemList[GROWTH]);
+
+            Run("tap " + Block(0));
+            Run("tap FarmPlayHarvestSD.psd");
+            Assert.Equal(cards + 1, Account.cards.Count);
+            Run("tap " + Block(1));
+            Assert.Contains("RemainingTime", Screen());
+            Assert.DoesNotContain("UseItem", Screen());
+        }
+
+        [Fact]
         public void J30_AGrownFieldIsHarvested_TheCardIsRevealedAndJoinsTheAccount()
         {
             StartFarm(a => a.Give((int)GlobalDefine.CategoryType.SEED, VEGE_SEED, 1, DateTime.Now));
