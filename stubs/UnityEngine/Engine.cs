@@ -64,7 +64,7 @@ namespace UnityEngine
             var snapshot = s_Behaviours.ToArray();
             foreach (var mb in snapshot)
             {
-                if (!Runs(mb) || mb.m_Started) continue;
+                if (!Runs(mb) || mb.m_Started || Doomed(mb)) continue;
                 mb.m_Started = true;
                 var r = InvokeMessage(mb, "Start");
                 if (r is System.Collections.IEnumerator e) mb.StartCoroutine(e);
@@ -88,6 +88,14 @@ namespace UnityEngine
         static bool Runs(MonoBehaviour mb)
         {
             return mb.IsAlive && mb.m_Awoken && mb.m_Enabled && mb.gameObject.activeInHierarchy;
+        }
+
+        // Destroyed (with no delay) before its first frame: Unity never starts it.
+        static bool Doomed(MonoBehaviour mb)
+        {
+            if (mb.m_DestroyPending) return true;
+            for (var t = mb.transform; t != null; t = t.m_Parent) if (t.gameObject.m_DestroyPending) return true;
+            return false;
         }
 
         public static void RunFrames(int n)
