@@ -126,7 +126,9 @@ namespace UnityEngine
     public partial class AudioSource : Behaviour
     {
         bool m_Playing;
-        public AudioClip clip { get; set; }
+        // Serialized, as in Unity: a placeholder's AudioSource holds a blank clip.
+        [SerializeField] AudioClip m_Clip;
+        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float pan { get; set; }
