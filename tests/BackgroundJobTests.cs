@@ -134,9 +134,9 @@ namespace Tests
         }
 
         [Fact]
-        public void J77_TheTitleDownloadsListedContentAndACardsIconLoadsAsABlank()
+        public void J77_TheTitleDownloadsListedContentOnceAndACardsIconLoadsAsABlank()
         {
-            GameServer.Server.DlcFiles = new[] { "1/Card00001Icon.unity3d" };
+            GameServer.Server.DlcFiles = new[] { "1/Card00001Icon.unity3d", "1/CommonShader.unity3d" };
             Run("tap Accept");
             Run("tap TitleTopSD.psd");
             Assert.Contains("Body : Dlc completed.", Screen());
@@ -151,6 +151,11 @@ namespace Tests
             Run("wait 1");
 
             Assert.NotNull(bundles.getAssetFromPool("Card00001IconIcon", typeof(GameObject)));
+
+            // the content is on disk, the common shaders among it: the next start downloads nothing
+            Restart();
+            Run("tap TitleTopSD.psd");
+            Assert.Equal("TUTORIAL", Run("scene"));
         }
 
         [Fact]

@@ -26,8 +26,8 @@ namespace Tests
             // stamina is the client's cap less the points still to recover
             if (stamina >= 0) a.user.stamina_recovery_end_at = GameServer.Account.Fmt(now.AddSeconds((a.StaminaCap - stamina) * GlobalDefine.STAMINA_RECOVERY_SEC));
             if (gems >= 0) { a.user.free_coin = gems; a.user.pay_coin = 0; a.user.tapjoy_coin = 0; }
-            // the skill prefabs come as content from the title's download
-            GameServer.Server.DlcFiles = new[] { "1/SkillPrefabs.unity3d" };
+            // the content of the README's start comes from the title's download: the skill prefabs, the common shaders
+            GameServer.Server.DlcFiles = new[] { "1/SkillPrefabs.unity3d", "1/CommonShader.unity3d" };
             Reopen();
             Assert.Equal(clearBits == 0 ? "HOME" : "BATTLE", Run("scene"));
         }
