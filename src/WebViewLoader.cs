@@ -55,6 +55,7 @@ public class WebViewLoader : MonoBehaviour
 
 	public void hide()
 	{
+		m_History.Clear();
 		webViewObject.SetVisibility(false);
 	}
 

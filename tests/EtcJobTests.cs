@@ -48,6 +48,8 @@ namespace Tests
             Run("tap Close");
             Run("tap Contact");
             Assert.Equal("https://example.com/contact.html", WebView().url);
+            Run("tap WebViewHeader/Back");            // the credit page closed with its opening: it stays
+            Assert.Equal("https://example.com/contact.html", WebView().url);
             Run("tap Close");
             Run("tap UsePolicy");
             Assert.Equal("https://example.com/term.html", WebView().url);
