@@ -293,6 +293,8 @@ namespace Tests
 
             Assert.EndsWith("[-]", Shown("RequiredMaterials/WaterNum"));   // the cost in red
             Assert.NotNull(Player.Game.Resolve("CharaHybrid/HybridStartUnselectable"));
+            Tap("HybridStart");   // the tap lands on the cover
+            Assert.Null(Player.Game.Resolve("confirmDialog/Body"));
             Assert.Equal(3, Account.cards.Count);
         }
     }

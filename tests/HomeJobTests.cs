@@ -85,6 +85,9 @@ namespace Tests
             // a mission not cleared yet: its detail keeps the receive button covered
             Run("tap 4000004/ViewDetail");
             Assert.True(Visible("MissionDetailWindow/ReceiveItemUnselectable"));
+            Run("tap MissionDetailWindow/ReceiveItem");   // the tap lands on the cover
+            Assert.Empty(Account.missionAchievedPer);
+            Assert.Equal(gems, Account.Gems);
             Run("tap MissionDetailWindow/Close");
 
             Run("tap 1000001/ViewDetail");

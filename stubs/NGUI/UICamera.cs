@@ -84,9 +84,39 @@ public class UICamera : MonoBehaviour
             go.SendMessage(funcName, arg, SendMessageOptions.DontRequireReceiver);
     }
 
-    // A finger touches the object and lifts: OnPress(true), OnPress(false), OnClick.
+    // The object that a touch on the aimed one lands on, as NGUI's raycast finds it: of the switched-on
+    // box colliders under that point, the one drawn on top (the highest widget depth); a tie keeps the aimed object.
+    public static GameObject Hit(GameObject aimed)
+    {
+        GameObject hit = aimed;
+        foreach (GameObject root in Engine.RootObjects())
+            if (root.activeInHierarchy) hit = Above(root.transform, aimed.transform.position, hit);
+        return hit;
+    }
+
+    static GameObject Above(Transform t, Vector3 point, GameObject hit)
+    {
+        foreach (BoxCollider box in t.GetComponents<BoxCollider>())
+        {
+            Vector3 d = t.InverseTransformPoint(point) - box.center;
+            if (box.enabled && Depth(t.gameObject) > Depth(hit) && Mathf.Abs(d.x) * 2f <= box.size.x && Mathf.Abs(d.y) * 2f <= box.size.y)
+                hit = t.gameObject;
+        }
+        foreach (Transform c in t)
+            if (c.gameObject.activeInHierarchy) hit = Above(c, point, hit);
+        return hit;
+    }
+
+    static int Depth(GameObject go)
+    {
+        UIWidget w = NGUITools.Existing<UIWidget>(go);
+        return w != null ? w.depth : 0;
+    }
+
+    // A finger touches the object and lifts: OnPress(true), OnPress(false), OnClick, on what the touch lands on.
     public static void Tap(GameObject go)
     {
+        go = Hit(go);
         if (!Touchable(go)) return;
         BeginTouch(go);
         Notify(go, "OnPress", true);

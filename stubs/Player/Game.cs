@@ -62,7 +62,7 @@ namespace Player
                     if (rest.Length == 0) return "tap needs NAME or PATH";
                     var go = Resolve(rest);
                     if (go == null) return "not found: " + rest;
-                    string path = PathOf(go);   // before the tap: it may close the scene
+                    string path = PathOf(UICamera.Hit(go));   // what the touch lands on, before the tap: it may close the scene
                     UICamera.Tap(go);
                     Input.Touch();
                     Settle();
