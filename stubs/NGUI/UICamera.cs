@@ -125,10 +125,10 @@ public class UICamera : MonoBehaviour
         hoveredObject = null;
     }
 
-    // A finger touches from, moves onto to and lifts there.
-    public static void Drag(GameObject from, GameObject to)
+    // A finger touches from, moves onto to and lifts there; true when the drop landed on to.
+    public static bool Drag(GameObject from, GameObject to)
     {
-        if (!Touchable(from)) return;
+        if (!Touchable(from)) return false;
         BeginTouch(from);
         Notify(from, "OnPress", true);
         Notify(from, "OnDragStart", null);
@@ -151,6 +151,7 @@ public class UICamera : MonoBehaviour
         Notify(from, "OnDragEnd", null);
         Notify(from, "OnPress", false);
         hoveredObject = null;
+        return to != null;
     }
 
     // Types text into the input on the object and submits it. On a slider the text is a number

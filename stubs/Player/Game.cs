@@ -95,9 +95,10 @@ namespace Player
                     // the target may be one that pressing the dragged object shows (a lit cell)
                     var to = Resolve(a[1].Trim()) ?? Resolve(a[1].Trim(), true);
                     if (to == null) return "not found: " + a[1].Trim();
-                    UICamera.Drag(from, to);
+                    string given = "dragged " + PathOf(from) + " onto " + PathOf(to);
+                    bool landed = UICamera.Drag(from, to);
                     Settle();
-                    return "dragged " + PathOf(from) + " onto " + PathOf(to);
+                    return landed ? given : given + ": the drop landed on nothing";
                 }
                 default:
                     return "unknown command: " + verb;
@@ -109,20 +110,34 @@ namespace Player
         {
             var sb = new StringBuilder();
             sb.Append("scene ").Append(Engine.SceneName).Append('\n');
+            // the battle's cells, lit or not: a unit (an object holding something) standing on one says which
+            var cells = new List<GameObject>();
+            foreach (var root in Engine.RootObjects()) Collect(root.transform, cells, true);
+            cells.RemoveAll(g => g.tag != "Highlight");
             foreach (var root in Engine.RootObjects())
-                if (root.activeInHierarchy) Write(sb, root.transform, 0);
+                if (root.activeInHierarchy) Write(sb, root.transform, 0, cells);
             return sb.ToString().TrimEnd('\n');
         }
 
-        static void Write(StringBuilder sb, Transform t, int depth)
+        static void Write(StringBuilder sb, Transform t, int depth, List<GameObject> cells)
         {
             sb.Append(' ', depth * 2).Append(t.name);
             string d = UICamera.Describe(t.gameObject);
+            // a widget switched off is not seen (a badge, a new mark), though its children are
+            var widgets = t.GetComponents<UIWidget>();
+            if (widgets.Length > 0 && widgets.All(w => !w.enabled)) d = And(d, "[hidden]");
+            var cell = t.parent == null || !t.Cast<Transform>().Any(c => c.gameObject.activeSelf) || t.gameObject.tag == "Highlight" ? null
+                : cells.FirstOrDefault(c => At(c.transform, t) && !At(c.transform, t.parent));
+            if (cell != null) d = And(d, "on " + PathOf(cell));
             if (d != null) sb.Append(" : ").Append(d);
             sb.Append('\n');
             foreach (Transform c in t)
-                if (c.gameObject.activeInHierarchy) Write(sb, c, depth + 1);
+                if (c.gameObject.activeInHierarchy) Write(sb, c, depth + 1, cells);
         }
+
+        static bool At(Transform a, Transform b) { return (a.position - b.position).sqrMagnitude < 1f; }
+
+        static string And(string d, string more) { return d == null ? more : d + " " + more; }
 
         /// <summary>An active object by path (from a root, or from any object) or by name; what a player can see comes first.</summary>
         public static GameObject Resolve(string nameOrPath, bool inactive = false)
