@@ -213,7 +213,7 @@ namespace GameServer
                 harvest_histories_daily = Account.HarvestRows(a.harvestDaily), mission_achieved_daily = Account.AchievedRows(a.missionAchievedDaily),
                 presents = a.presents.ToArray(), notices = a.notices.ToArray(), notice_entities = a.NoticeEntities(),
                 is_enable_lobi = EnableLobi, is_enable_lobi_ranking = EnableLobiRanking, is_enable_banner = EnableBanner, is_enable_tapjoy = EnableTapjoy,
-                unsent_ranking_weeklies = a.rankingWeeks.Any(w => w.AddDays(7) <= now) ? new[] { WEEKLY_RANKING_ID } : new int[0], limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = EnableBanner ? Banners : new DbBannerData[0],
+                unsent_ranking_weeklies = a.rankingWeeks.Any(w => WeekEnded(w, now)) ? new[] { WEEKLY_RANKING_ID } : new int[0], limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel(), banner_data = EnableBanner ? Banners : new DbBannerData[0],
             };
         }
 
@@ -229,11 +229,13 @@ namespace GameServer
             return new HomeLoginBonusAPI.Response { user = a.user, bonuses = given.ToArray() };
         }
 
+        static bool WeekEnded(DateTime weekStart, DateTime now) { return weekStart.AddDays(7) <= now; }
+
         /// <summary>The finished weeks' reward, once: the incentive into the account (cards that do not fit into the presents).</summary>
         static BaseAPI.ResponseBase RankingWeeklyIncentive(Account a, Call c)
         {
             var given = new List<HttpItemData>();
-            if (c.Int(2) == WEEKLY_RANKING_ID && a.rankingWeeks.RemoveWhere(w => w.AddDays(7) <= c.now) > 0) {
+            if (c.Int(2) == WEEKLY_RANKING_ID && a.rankingWeeks.RemoveWhere(w => WeekEnded(w, c.now)) > 0) {
                 foreach (var it in WeeklyRankingIncentive) {
                     if (!a.Give(it.category_id, it.item_entity_id, it.count, c.now)) a.AddPresent("Weekly ranking", "", it.category_id, it.item_entity_id, it.count, c.now);
                     given.Add(it);
@@ -438,7 +440,7 @@ namespace GameServer
                 row.is_achieved_stalemate |= r.is_achieved_stalemate;
             }
             foreach (var u in r.unlock_stages ?? new BattleResultAPI.UnlockStage[0]) Clear(a.questsPer, u.world_id, u.area_id, u.stage_id);
-            if (r.battle_result >= 0) a.rankingWeeks.Add(c.now.Date.AddDays(-(((int)c.now.DayOfWeek + 6) % 7)));   // a win or a draw scores in this week's ranking
+            if (r.battle_result >= 0) a.rankingWeeks.Add(Kayac.Lobi.SDK.LobiRankingAPIBridge.WeekStart(c.now));   // a win or a draw scores in this week's ranking
             return new BattleResultAPI.Response { user = a.user, deck_cards = DeckCards(a, r.use_deck_id), items = a.ItemRows(), seeds = a.SeedRows(),
                 quests_per = a.questsPer.ToArray(), quests_daily = a.questsDaily.ToArray(), card_books = a.cardBooks.ToArray() };
         }

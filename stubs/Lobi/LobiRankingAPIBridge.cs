@@ -94,6 +94,12 @@ namespace Kayac.Lobi.SDK
 			LobiCallbackSender.Send(gameObjectName, callbackMethodName, JsonSerializer.Serialize(answer));
 		}
 
+		/// <summary>The start (Monday) of the ranking week that holds this time.</summary>
+		public static DateTime WeekStart(DateTime time)
+		{
+			return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
+		}
+
 		static long? BestScore(string rankingId, RankingRange range, DateTime now)
 		{
 			List<SentScore> sent;
@@ -101,7 +107,7 @@ namespace Kayac.Lobi.SDK
 			{
 				return null;
 			}
-			DateTime weekStart = now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7));
+			DateTime weekStart = WeekStart(now);
 			IEnumerable<SentScore> inRange = sent;
 			switch (range)
 			{
