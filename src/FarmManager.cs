@@ -12,6 +12,7 @@ public class FarmManager : MonoBehaviour
 	private FarmTopScreen			m_TopScreen;
 	private FarmSeedSelectScreen	m_SeedSelectScreen;
 	private FarmPlayHarvestScreen	m_PlayHarvestScreen;
+	private FarmRecoveryTopScreen	m_RecoveryTopScreen;
 	private FarmConfirmDialog		m_FarmConfirmDialog;
 	private SeedStatusDialog		m_SeedStatusDialog;
 	private CommonConfirmDialog		m_CommonDialog;
@@ -44,6 +45,14 @@ public class FarmManager : MonoBehaviour
 	public FarmPlayHarvestScreen playHarvest
 	{
 		get { return m_PlayHarvestScreen; }
+	}
+
+	/// <summary>
+	/// 回復ハウス画面
+	/// </summary>
+	public FarmRecoveryTopScreen recoveryTop
+	{
+		get { return m_RecoveryTopScreen; }
 	}
 
 	/// <summary>
@@ -87,6 +96,7 @@ public class FarmManager : MonoBehaviour
 		m_SeedStatusDialog = transform.FindChild( "FarmSeedStatusDialogSD.psd" ).gameObject.AddComponent<SeedStatusDialog>();
 		m_SeedSelectScreen = transform.FindChild( "FarmSeedSelectSD.psd" ).gameObject.AddComponent<FarmSeedSelectScreen>();
 		m_PlayHarvestScreen = transform.FindChild( "FarmPlayHarvestSD.psd" ).gameObject.AddComponent<FarmPlayHarvestScreen>();
+		m_RecoveryTopScreen = transform.FindChild( "FarmRecoveryTopSD.psd" ).gameObject.AddComponent<FarmRecoveryTopScreen>();
 		m_TopScreen = transform.FindChild( "FarmTopSD.psd" ).gameObject.AddComponent<FarmTopScreen>();
 
 		// The harvest effect leaves the harvest screen through its farm root when it finishes.
@@ -124,6 +134,7 @@ public class FarmManager : MonoBehaviour
 		m_TopScreen.initialize();
 		m_SeedSelectScreen.initialize();
 		m_PlayHarvestScreen.initialize();
+		m_RecoveryTopScreen.initialize();
 
 		m_Footer = m_TopScreen.footer;
 
@@ -140,6 +151,7 @@ public class FarmManager : MonoBehaviour
 
 		m_SeedSelectScreen.hideScreen();
 		m_PlayHarvestScreen.hideScreen();
+		m_RecoveryTopScreen.hideScreen();
 		m_TopScreen.showScreen();
 		calvonor.SingletonMono<ScreenManager>.instance.startEvents( this.gameObject );
 
@@ -161,6 +173,8 @@ public class FarmManager : MonoBehaviour
 	{
 		m_SeedStatusDialog.close();
 		m_SeedSelectScreen.hideScreen();
+		m_RecoveryTopScreen.charaListScreen.hideScreen();
+		m_RecoveryTopScreen.hideScreen();
 		m_TopScreen.showScreen();
 	}
 

@@ -175,6 +175,19 @@ public class FarmTopScreen : ScreenBase
 		
 		m_HouseEffectPlayer.playEffect ();
 		seedStatusDialog.close ();
+
+		// 回復ハウス
+		EventDelegate.Set ( m_RecoveryHouse.GetComponent<UIButton> ().onClick, moveToRecoveryTop );
+	}
+
+	/// <summary>
+	/// 回復ハウスに移動
+	/// </summary>
+	public void moveToRecoveryTop ()
+	{
+		m_NextScreen = m_FarmRoot.recoveryTop;
+		this.moveToNext ();
+		m_SEPlayer.playTap ();
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ namespace Tests
 {
     /// <summary>
     /// The farm's jobs from the start (issue 13): plant, see the growth, harvest, open a field with a deed,
-    /// the footer badge, and the farm tutorial of a new account.
+    /// the footer badge, the farm tutorial of a new account, and a card resting in the recovery house (issue 29).
     /// </summary>
     public class FarmJobTests : Play
     {
@@ -105,6 +105,55 @@ namespace Tests
             Run("tap " + Block(1));
             Assert.Contains("RemainingTime", Screen());
             Assert.DoesNotContain("UseItem", Screen());
+        }
+
+        const string RECOVERY_SLOT = "MainScreen/Farm/FarmRecoveryTopSD.psd/SelectSlotList/SlotList/ScrollView/";
+        const string NO = "MainScreen/Farm/FarmConfirmDialogSD.psd/FarmConfirmDialog/YesNo/No";
+
+        /// <summary>From the farm top: the recovery house, a slot, the first card of the list and its Select.</summary>
+        void ChooseRecoveryCard(string slot)
+        {
+            if (!Screen().Contains("FarmRecoveryTopSD.psd")) Run("tap RecoveryHouse");
+            Run("tap " + RECOVERY_SLOT + slot);
+            Run("tap Block_02/00/CharaThumbImage/Thumb/CharaThumbImage/CharaThumb");
+            Run("tap SelectChara");
+        }
+
+        [Fact]
+        public void J33_ACardRestsInARecoverySlot_ForItsWaterAndManure_AndBackLeadsToTheFarmTop()
+        {
+            StartFarm(a => a.AddCard(1, 0, DateTime.Now));
+            ChooseRecoveryCard("00");
+            // a Lv 1 card costs 5 water and 3 manure
+            Assert.Contains("WaterNumAfter : " + (GlobalDefine.INITIAL_WATER - 5), Screen());
+            Assert.Contains("ManureNumAfter : " + (GlobalDefine.INITIAL_MANURE - 3), Screen());
+            Run("tap " + YES);
+
+            string name = FixedData.instance.cardData.findFromCardId(1).cardName;
+            Assert.Equal(name, UICamera.Describe(Player.Game.Resolve(RECOVERY_SLOT + "00/CharaName")));
+            Assert.Equal(GlobalDefine.INITIAL_WATER - 5, ServerData.instance.userData.water);
+            Assert.Equal(GlobalDefine.INITIAL_MANURE - 3, ServerData.instance.userData.manure);
+            Assert.Contains("Footer farm recovery.", Screen());
+
+            Run("tap FarmRecoveryTop/Back");
+            Assert.Contains("Footer farm top.", Screen());
+            Assert.Contains("RecoveryHouseEffect", Screen());
+        }
+
+        [Fact]
+        public void J33_NoChangesNothing_AndTooLittleWaterShowsTheWarningAndFillsNoSlot()
+        {
+            StartFarm(a => { a.AddCard(1, 0, DateTime.Now); a.user.water = 4; });
+            ChooseRecoveryCard("00");
+            Run("tap " + NO);
+            Assert.Null(ServerData.instance.userHealthData.find(0));
+
+            Run("tap Block_02/00/CharaThumbImage/Thumb/CharaThumbImage/CharaThumb");
+            Run("tap SelectChara");
+            Run("tap " + YES);
+            Assert.Contains("Health worning water.", Screen());
+            Assert.Null(ServerData.instance.userHealthData.find(0));
+            Assert.Equal(4, ServerData.instance.userData.water);
         }
 
         [Fact]
