@@ -141,7 +141,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J33_NoChangesNothing_AndTooLittleWaterShowsTheWarningAndFillsNoSlot()
+        public void J33_NoChangesNothing_TooLittleWaterShowsTheWarningAndFillsNoSlot_TheFooterLeaves()
         {
             StartFarm(a => { a.AddCard(1, 0, DateTime.Now); a.user.water = 4; });
             ChooseRecoveryCard("00");
@@ -154,6 +154,12 @@ namespace Tests
             Assert.Contains("Health worning water.", Screen());
             Assert.Null(ServerData.instance.userHealthData.find(0));
             Assert.Equal(4, ServerData.instance.userData.water);
+
+            // the footer's Farm leaves the card list and the house for the farm top
+            Run("tap OkSmall");
+            Run("tap FooterMenu/Farm");
+            Assert.DoesNotContain("FarmRecoveryTopSD.psd", Screen());
+            Assert.DoesNotContain("CommonSelectCharaList", Screen());
         }
 
         [Fact]
