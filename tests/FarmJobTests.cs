@@ -110,11 +110,11 @@ namespace Tests
         const string RECOVERY_SLOT = "MainScreen/Farm/FarmRecoveryTopSD.psd/SelectSlotList/SlotList/ScrollView/";
         const string NO = "MainScreen/Farm/FarmConfirmDialogSD.psd/FarmConfirmDialog/YesNo/No";
 
-        /// <summary>From the farm top: the recovery house, a slot, the first card of the list and its Select.</summary>
-        void ChooseRecoveryCard(string slot)
+        /// <summary>From the farm top: the recovery house, slot 00, the first card of the list and its Select.</summary>
+        void ChooseRecoveryCard()
         {
-            if (!Screen().Contains("FarmRecoveryTopSD.psd")) Run("tap RecoveryHouse");
-            Run("tap " + RECOVERY_SLOT + slot);
+            Run("tap RecoveryHouse");
+            Run("tap " + RECOVERY_SLOT + "00");
             Run("tap Block_02/00/CharaThumbImage/Thumb/CharaThumbImage/CharaThumb");
             Run("tap SelectChara");
         }
@@ -123,7 +123,7 @@ namespace Tests
         public void J33_ACardRestsInARecoverySlot_ForItsWaterAndManure_AndBackLeadsToTheFarmTop()
         {
             StartFarm(a => a.AddCard(1, 0, DateTime.Now));
-            ChooseRecoveryCard("00");
+            ChooseRecoveryCard();
             // a Lv 1 card costs 5 water and 3 manure
             Assert.Contains("WaterNumAfter : " + (GlobalDefine.INITIAL_WATER - 5), Screen());
             Assert.Contains("ManureNumAfter : " + (GlobalDefine.INITIAL_MANURE - 3), Screen());
@@ -144,7 +144,7 @@ namespace Tests
         public void J33_NoChangesNothing_TooLittleWaterShowsTheWarningAndFillsNoSlot_TheFooterLeaves()
         {
             StartFarm(a => { a.AddCard(1, 0, DateTime.Now); a.user.water = 4; });
-            ChooseRecoveryCard("00");
+            ChooseRecoveryCard();
             Run("tap " + NO);
             Assert.Null(ServerData.instance.userHealthData.find(0));
 
