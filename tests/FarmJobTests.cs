@@ -53,6 +53,10 @@ namespace Tests
             Run("tap " + Block(0));
             Assert.Contains("SeedName : Vege Seed", Screen());
             Run("tap 00001");
+            string dialog = Screen();
+            Assert.Contains("PlantSeedName : Vege Seed", dialog);
+            Assert.Contains("WaterNumAfter : " + (GlobalDefine.INITIAL_WATER - 10), dialog);
+            Assert.Contains("ManureNumAfter : " + (GlobalDefine.INITIAL_MANURE - 5), dialog);
             Run("tap " + YES);
 
             var farm = Account.farms.First(f => f.farm_id == 0);
