@@ -160,14 +160,14 @@ public class AssetBundleManager : calvonor.SingletonMono<AssetBundleManager> {
 	/// <param name="type">タイプ.</param>
 	public IEnumerator downloadAndLoadAsset( string url, string bundleName, string assetName, Type type){
 
-		// For a bundle already pooled, the asset is loaded only when www is null, and that load is
-		// started without being waited on.
+		// For a bundle already pooled, a pending download is waited on first, then the asset is
+		// loaded and waited on.
 		if(bundlePool.ContainsKey(bundleName))
 		{
 			if( bundlePool[bundleName].www == null ){
 				yield return StartCoroutine( bundlePool[bundleName].waitAndLoad());
-				StartCoroutine( loadAsset(bundlePool[bundleName], assetName, type));
 			}
+			yield return StartCoroutine( loadAsset(bundlePool[bundleName], assetName, type));
 			yield break;		
 		}
 		
@@ -281,14 +281,15 @@ public class AssetBundleManager : calvonor.SingletonMono<AssetBundleManager> {
 		AssetBundleRef bundleRef = getAssetBundleFromPool ( bundleName );
 		
 		// バンドルが登録されていない場合
-		if( bundleRef.www == null )
+		if( bundleRef == null || bundleRef.www == null )
 			return asset;
 		// ファイルの読み込み
 		try{
 			// ロード
 			asset = bundleRef.www.assetBundle.Load( assetName, type );
 			// プールアセットの追加
-			addAsset( bundleName+assetName, asset );
+			if( asset != null )
+				addAsset( bundleName+assetName, asset );
 			
 			return asset;
 		}catch(UnityException e){
