@@ -50,15 +50,17 @@ public class AssetBundleRef {
 			if(!string.IsNullOrEmpty(www.error))
 			{
 				Debug.LogError("WWW download had an error: " + www.error);
+				isDone = true;
 				yield break;
 			}
-			// After timeout seconds the request is disposed; isDone stays false, so waiters keep
-			// waiting until their own timeout.
+			// After timeout seconds the request is disposed and isDone is set, so waiters stop
+			// waiting.
 			if( timer > timeout ){
 				if( !www.isDone ){
 					www.Dispose ();
 				}
 				Debug.LogError( "Time Out....." );
+				isDone = true;
 				yield break;
 			}
 			timer += Time.deltaTime;
