@@ -98,14 +98,16 @@ public class AtlasResolutionManager : MonoBehaviour
         }
         AssetBundleRef bundleRef = new AssetBundleRef(path, bundleName, 30f);
         yield return StartCoroutine(bundleRef.downloadAssetBundle());
-        // A failed download returns without raising the completed count, so checkDowloadCompleted
-        // stays false from then on.
+        // A failed download still raises the completed count, so checkDowloadCompleted
+        // can become true.
         if ((object)bundleRef.www == null) {
             Debug.LogError("Cannot Download Assetbundle :" + path + "/" + bundleName);
+            dlcDownloadCompleted++;
             yield break;
         }    
         if (bundleRef.www.assetBundle == null) {
             Debug.LogError("Cannot Download Assetbundle :" + path + "/" + bundleName);
+            dlcDownloadCompleted++;
             yield break;
         }
         GameObject go = Instantiate(bundleRef.www.assetBundle.mainAsset) as GameObject;
