@@ -67,7 +67,7 @@ public abstract class BattleChara : MonoBehaviour
     /// バトルユニット攻撃カード
     public BattleFixedCard battleCardData { get { return m_BattleCardData; } set { m_BattleCardData = value; } }
     /// バトルユニットのカードデータ
-    public CardData cardData { get { return m_BattleCardData.cardEntity; } }
+    public CardData cardData { get { return m_BattleCardData == null ? null : m_BattleCardData.cardEntity; } }
     /// バトルユニットのカードパラメータ
     public FixedCardData.Param cardEntity { get { return cardData.param; } }
     /// バトルユニットの攻撃スキル
@@ -607,7 +607,7 @@ public abstract class BattleChara : MonoBehaviour
         // 現在の移動パターンに宝箱の移動パターンを付与する。移動パターンはその時点の最大履歴を持つ
         addBaseMoves(MOVE_DATA);
         // 現在の移動パターンを最大履歴を持った物に設定する
-        moves = baseMoves;
+        moves = (bool[])baseMoves.Clone();
         // 更新をかける
         updateMoves();
 
