@@ -59,6 +59,9 @@ public class BattleEffectDead : LWFObjectEx {
 	/// </summary>
 	public void play(BattleChara chara) {
 		m_Chara = chara;
+		if (m_IsPlayingSE) {
+			m_BattleController.playingSE.Remove(audio.clip.name);
+		}
 		m_IsPlayingSE = false;
 		rootMovie.GotoAndPlay("start");
 		setInteractive(false);
