@@ -347,6 +347,7 @@ public class BattleMapController : MonoBehaviour
 		// "Area007/AreaIcon". An id with no matching object leaves target null.
 		string areaObjPath = "SelectArea/Area/Area" + areaId.ToString("000") + "/AreaIcon";
 		Transform target = areaSelectScreen.transform.FindChild( areaObjPath );
+		if( target == null ) yield break;
 		// The target is the icon's position plus its parent's, raised 50 units so the icon sits
 		// slightly below the scroll centre. Example: icon at (10, 20) under a parent at (100, 200)
 		// gives (110, 270).
