@@ -132,7 +132,9 @@ public class CharaDetailScreen : ScreenBase
         }
 
         // キャラポーズ3Dデータ読み込み.
-        StartCoroutine(charaPoseViewer.load(i_CardData.cardId));
+        if (charaPoseViewer != null) {
+            StartCoroutine(charaPoseViewer.load(i_CardData.cardId));
+        }
     }	// setData
 
     /// <summary>
