@@ -103,7 +103,7 @@ public class CharaListController : MonoBehaviour
 
 		m_ScrollBarController.setAnchor();
 		createList();
-		// The disable list is created only here. setDisable and setSelectIcon throw if they are
+		// The disable list is created only here. setDisable throws if it is
 		// called before initialize.
 		m_DisableCardId = new List<string>();
 	}
@@ -231,13 +231,12 @@ public class CharaListController : MonoBehaviour
 	/// <param name="i_Value">If set to <c>true</c> I_ value.</param>
 	public void setSelectIcon( CardData i_Card, bool i_Value )
 	{
-		// This writes to the disable list, not the select list, so it has the same effect on the
-		// list as setDisable except that the item is not redrawn.
+		// This writes to the select list; the item is not redrawn until the next refresh.
 		if ( i_Value ) {
-			m_DisableCardId.Add( i_Card.uniqueId );
+			m_SelectCardId.Add( i_Card.uniqueId );
 		}
 		else {
-			m_DisableCardId.Remove( i_Card.uniqueId );
+			m_SelectCardId.Remove( i_Card.uniqueId );
 		}
 	}
 
