@@ -109,9 +109,9 @@ public class CharaScrollCulling : MonoBehaviour
 		
 		m_ItemPositionNum = i_ItemPositionNum;
 		
-		// Adding 0.8 before truncating works as a near round-up: 11 items at 5 wide gives 2.2 +
-		// 0.8 = 3 rows, but 10 items gives exactly 2.8 and so 2 rows.
-		double itemCountInHeight = (float)i_ItemPositionNum / m_ShowNumWidth + 0.8;
+		// The row count rounds up: 11 items at 5 wide gives 3 rows, and 10 items gives exactly
+		// 2 rows.
+		double itemCountInHeight = ( i_ItemPositionNum + m_ShowNumWidth - 1 ) / m_ShowNumWidth;
 		
 		m_ScrollAreaSize = Mathf.Max( m_ItemSize * (int)itemCountInHeight, (int)m_PanelSize );
 
