@@ -623,7 +623,7 @@ public class CommonCharaSelectScreen : ScreenBase
         CardHolder _cardHolder = ServerData.instance.userCardData;
 
         m_CompletedDownloadCount = 0;
-        m_DownloadCardCount = 0;
+        m_DownloadCardCount = int.MaxValue;
         m_CardIdList.Clear();
 
         // Null entries and card ID 0 are skipped, and each card ID is loaded once even when
@@ -656,8 +656,8 @@ public class CommonCharaSelectScreen : ScreenBase
             yield return 0;
         }
 
-        // The expected count is written only after the loop ends, so checkCompletedDownload
-        // compares against 0 while cards are still being queued.
+        // The exact expected count is written only after the loop ends; until then it stays at
+        // int.MaxValue, so checkCompletedDownload reports false while cards are still being queued.
         m_DownloadCardCount = m_CardIdList.Count;
     }
 
