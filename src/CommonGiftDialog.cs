@@ -65,7 +65,10 @@ public class CommonGiftDialog : MonoBehaviour
 		string message = SingletonMono<FixedData>.instance.textData.findFromDefineName( messageDefine ).message;
 		giftOneDialog.title.text = message;
 		// The callback is assigned before show so it is in place however early the dialog hides.
-		giftOneDialog.hideCallBack = callBack;
+		giftOneDialog.hideCallBack = delegate() {
+			if( callBack != null ) callBack.Invoke();
+			giftOneDialog.hideCallBack = null;
+		};
 		giftOneDialog.show(categoryId, itemId);
 		
 		// OKボタンにSEを登録
@@ -86,7 +89,10 @@ public class CommonGiftDialog : MonoBehaviour
 		string message = SingletonMono<FixedData>.instance.textData.findFromDefineName(messageDefine).message;
 		
 		giftOneDialog.title.text = message;
-		giftOneDialog.hideCallBack = callBack;
+		giftOneDialog.hideCallBack = delegate() {
+			if( callBack != null ) callBack.Invoke();
+			giftOneDialog.hideCallBack = null;
+		};
 		giftOneDialog.show(categoryId, itemId, itemNum);
 	}
 
@@ -180,11 +186,10 @@ public class CommonGiftDialog : MonoBehaviour
 			giftOneDialog.show(categoryIds[0], itemIds[0], itemNums[0]);
 			
 			if( callBack != null ) {
-				// Added handlers accumulate on the OK button across calls, so repeated calls
-				// invoke earlier callbacks too.
+				// The handler is one-shot, so it is removed from the OK button after it runs.
 				EventDelegate.Add(giftOneDialog.okButton.onClick, delegate() {
 					callBack.Invoke();				
-				});
+				}, true);
 			}
 		}
 		else if ( categoryIds.Length > 1 ) {
@@ -194,7 +199,7 @@ public class CommonGiftDialog : MonoBehaviour
 			if( callBack != null ) {
 				EventDelegate.Add(giftTwoDialog.okButton.onClick, delegate() {
 					callBack.Invoke();				
-				});
+				}, true);
 			}
 		}
 	}
@@ -211,7 +216,7 @@ public class CommonGiftDialog : MonoBehaviour
 		giftOneDialog.show( incentive.category_id, incentive.item_entity_id, incentive.count );
 		if( callBack != null ) {
 			// OKボタンにコールバック登録
-			EventDelegate.Add(giftOneDialog.okButton.onClick, delegate() { callBack.Invoke(); });
+			EventDelegate.Add(giftOneDialog.okButton.onClick, delegate() { callBack.Invoke(); }, true);
 		}
 	}
 	

@@ -8,6 +8,9 @@ public class EventDelegate
 
     Callback mCallback;
 
+    // A one-shot delegate leaves its list once it has run.
+    public bool oneShot;
+
     public EventDelegate(Callback call) { mCallback = call; }
 
     public bool Execute()
@@ -28,6 +31,7 @@ public class EventDelegate
             if (del == null) continue;
             del.Execute();
             if (i >= list.Count || list[i] != del) break;
+            if (del.oneShot) list.RemoveAt(i--);
         }
     }
 
@@ -47,12 +51,13 @@ public class EventDelegate
         list.Add(del);
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
     {
         if (list == null) return null;
         foreach (EventDelegate d in list)
             if (d != null && d.mCallback == callback) return d;
         EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
         list.Add(del);
         return del;
     }
