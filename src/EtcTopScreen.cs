@@ -22,6 +22,9 @@ public class EtcTopScreen : ScreenBase {
 
 	private FooterMenu m_Footer;
 
+	private GameObject m_SerialCodeText;
+	private GameObject m_InviteCodeText;
+
 	//--------------------------
 	// メソッド
 	//--------------------------
@@ -267,13 +270,16 @@ public class EtcTopScreen : ScreenBase {
 		// 製品版シリーコード入力とフレンド招待のON/OFF
 		bool enableSerialCode = SingletonMono<ServerData>.instance.configData.isEnableSerial;
 
+		// GameObject.Find does not see inactive objects, so the labels are looked up while
+		// still active and kept for later calls.
+		if( m_SerialCodeText == null ) m_SerialCodeText = GameObject.Find("SerialCodeText");
+		if( m_InviteCodeText == null ) m_InviteCodeText = GameObject.Find("InviteCodeButtonText");
+
 		serialCodeButton.gameObject.SetActive( enableSerialCode );
-		// GameObject.Find does not see inactive objects, so if this label is already hidden it
-		// returns null and SetActive throws.
-		GameObject.Find("SerialCodeText").SetActive( enableSerialCode );
+		m_SerialCodeText.SetActive( enableSerialCode );
 		bool enableInviteCode = SingletonMono<ServerData>.instance.configData.isEnableInvite;
 
 		inviteCodeButton.gameObject.SetActive( enableInviteCode );
-		GameObject.Find("InviteCodeButtonText").SetActive( enableInviteCode );
+		m_InviteCodeText.SetActive( enableInviteCode );
 	}
 }
