@@ -14,6 +14,7 @@ public class Fade : calvonor.SingletonMono<Fade>
 	private float m_TimeCount = 0;
 	private bool m_IsFadeEnd = false;
 	private FadeEndCollBack m_CollBack = null;
+	private Coroutine m_FadeCoroutine = null;
 
 
 	public FadeEndCollBack collBack
@@ -163,8 +164,8 @@ public class Fade : calvonor.SingletonMono<Fade>
 
 
 	/// <summary>
-	/// The collider is enabled for the whole fade so touches are blocked. A new call does not stop
-	/// a coroutine already running, so two fades can write the color at once.
+	/// The collider is enabled for the whole fade so touches are blocked. A new call stops
+	/// a coroutine already running, so only one fade writes the color at a time.
 	/// </summary>
 	private void fadeStart()
 	{
@@ -172,7 +173,8 @@ public class Fade : calvonor.SingletonMono<Fade>
 		m_TimeCount = 0.0f;
 		m_Renderer.material.color = m_StartColor;
 		isCollider = true;
-		StartCoroutine( fadeUpdate() );
+		if( m_FadeCoroutine != null ) StopCoroutine( m_FadeCoroutine );
+		m_FadeCoroutine = StartCoroutine( fadeUpdate() );
 	}
 	
 
