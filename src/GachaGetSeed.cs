@@ -158,6 +158,7 @@ public class GachaGetSeed : ScreenBase
 
 	private void endScreen()
 	{
+		this.m_Collider.onClick = null;
 		CommonSEPlayer.findComponent().playYes();
 		base.StartCoroutine(this.end());
 	}
