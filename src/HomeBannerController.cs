@@ -118,8 +118,17 @@ public class HomeBannerController : MonoBehaviour
 		
 		m_HomeBannerScroll.setup (homebannerList);
 
-		// When the scroll reports no scrolling, no tap, drag or arrow handlers are attached.
-		if (!m_HomeBannerScroll.isScroll) { return; }
+		// When the scroll reports no scrolling, only the tap handlers are attached; no drag or arrow handlers.
+		if (!m_HomeBannerScroll.isScroll) {
+			for (int i = 0; i < homebannerList.Count; i++) {
+				homebannerList [i].setButtonEvent ((string url) => {
+					m_CommonWebView.load (url);
+					m_CommonWebView.open ();
+					m_SEPlayer.playTap ();
+				});
+			}
+			return;
+		}
 
 		m_HomeBannerScroll.moveFirstBanner ();
 

@@ -187,6 +187,17 @@ namespace Tests
             var web = UnityEngine.Object.FindObjectOfType<WebViewObject>();
             Assert.Equal(GameServer.Server.Banners[1].url, web.url);
             Assert.True(web.visibility);
+
+            // one banner does not scroll, and its tap still opens its address
+            var banners = GameServer.Server.Banners;
+            GameServer.Server.Banners = new[] { banners[0] };
+            try
+            {
+                ReloadHome();
+                Run("tap Banner00/Banner");
+                Assert.Equal(banners[0].url, UnityEngine.Object.FindObjectOfType<WebViewObject>().url);
+            }
+            finally { GameServer.Server.Banners = banners; }
         }
 
         [Fact]
