@@ -54,15 +54,17 @@ public class HomeGiftSecondDialog : MonoBehaviour {
 		
 		
 		for(int i = 0; i < m_Icon.Length;i++){
-			// A category of 0 marks an empty slot. Its text is cleared, but its icon is not
+			// A category of 0 marks an empty slot. Its text is cleared and its icon hidden, not
 			// reloaded.
 			if(missionRewardData.categoryId[i] != 0){
 				m_Explain[i].text = itemData.findFromItemId(missionRewardData.categoryId[i],missionRewardData.itemId[i]).name;
 				// Name and count are separated by a space, e.g. "name 5".
 				m_Explain[i].text += " " + missionRewardData.itemNum[i];
+				m_Icon[i].enabled = true;
 				m_IconLoader.loadIcon(m_Icon[i],missionRewardData.categoryId[i],missionRewardData.itemId[i]);
 			}else{
 				m_Explain[i].text = string.Empty;
+				m_Icon[i].enabled = false;
 			}
 
 		}
