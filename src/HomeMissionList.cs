@@ -284,7 +284,7 @@ public class HomeMissionList : VerticalListController
 		var bMission = b.GetComponent<HomeMissionListObj> ();
 		
 		//非アクティブを下に
-		if (bMission == null && ! a.gameObject.activeSelf ) 
+		if (! a.gameObject.activeSelf ) 
 		{
 			// Inactive rows, including hidden cleared ones, sort below the active ones.
 			return DESC;
@@ -305,15 +305,14 @@ public class HomeMissionList : VerticalListController
 				//同じ判定
 				return decimal.Parse(aMission.name) >= decimal.Parse(bMission.name) ? DESC : ASC;
 			}
-			// Only a is cleared here, and it returns ASC even though the method comment says
-			// cleared rows go below.
-			return ASC;
+			// Only a is cleared here, so it goes below.
+			return DESC;
 		} 
 		//bだけ達成済みなら
 		if (bMission.m_Mission.checkClear ()) 
 		{
-			// When only b is cleared, DESC is returned.
-			return DESC;
+			// When only b is cleared, ASC is returned.
+			return ASC;
 		}
 		
 		//どちらも未達成ならIDの大きい方を下に
