@@ -16,6 +16,7 @@ public class RankingRewardDialog : MonoBehaviour
     private ItemIconLoader m_IconLoader;
     private System.Action m_HideCallBack; // 閉じるボタンコールバック
     private CommonSEPlayer m_SEPlayer;
+    private EventDelegate m_RewardCallBack;
 
     #region ACCESSOR
 
@@ -105,6 +106,11 @@ public class RankingRewardDialog : MonoBehaviour
     /// </summary>
     public void showReward(HttpItemData[] itemData, System.Action callBack = null)
     {
+        if (m_RewardCallBack != null)
+        {
+            m_Button.onClick.Remove(m_RewardCallBack);
+            m_RewardCallBack = null;
+        }
         int[] categoryID = new int[itemData.Length];
         int[] itemID = new int[itemData.Length];
         int[] itemNum = new int[itemData.Length];
@@ -122,7 +128,7 @@ public class RankingRewardDialog : MonoBehaviour
             {
                 // Add appends to the handler list that Awake set, so the extra callback runs after
                 // the hide callback and hide.
-                EventDelegate.Add(m_Button.onClick, () => { callBack(); });
+                m_RewardCallBack = EventDelegate.Add(m_Button.onClick, () => { callBack(); });
             }
         }
         else
@@ -132,7 +138,7 @@ public class RankingRewardDialog : MonoBehaviour
                 show(categoryID[0], itemID[0], itemNum[0]);
                 if (callBack != null)
                 {
-                    EventDelegate.Add(m_Button.onClick, () => { callBack(); });
+                    m_RewardCallBack = EventDelegate.Add(m_Button.onClick, () => { callBack(); });
                 }
             }
         }
