@@ -43,7 +43,7 @@ public class RecoveryData
     /// 回復に必要な時間を減らす
     public void useRecoveryItem( int second ){
         // Subtracts whole seconds; it can reach past now, which reads as finished.
-        this.endTime = new System.DateTime( this.endTime.Ticks - System.TimeSpan.TicksPerSecond * second);
+        this.endTime = new System.DateTime( Math.Max( 0L, this.endTime.Ticks - System.TimeSpan.TicksPerSecond * second ) );
     }
 
     /// 回復に必要な時間をゼロにする
