@@ -60,7 +60,8 @@ public class RecoveryHolder
             r.endTime = System.DateTime.Parse(data.end_at);
         }
         r.slotId = data.recovery_id;
-        // isEmpty stays true from the constructor even when a card id is loaded.
+        // A slot loaded with a card id is occupied.
+        r.isEmpty = false;
         this.healthList.Add( r );
     }
 }
