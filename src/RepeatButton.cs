@@ -19,8 +19,9 @@ public class RepeatButton : MonoBehaviour
 	}
 	
 	void Update() {
-		if( m_IsPressed && Time.realtimeSinceStartup < m_NextClick ) {
+		if( m_IsPressed && Time.realtimeSinceStartup >= m_NextClick ) {
 			m_NextClick = Time.realtimeSinceStartup + interval;
+			SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
