@@ -482,7 +482,7 @@ public class UserData
     public float getExpBarRate(int i_Exp)
     {
         FixedUserLevelData l_FixedUserLevelData = SingletonMono<FixedData>.instance.userLevelData;
-        if (lv >= l_FixedUserLevelData.getMaxLv())
+        if (l_FixedUserLevelData.getCurrentLv(i_Exp) >= l_FixedUserLevelData.getMaxLv())
         {
             return 0;
         }
