@@ -143,7 +143,7 @@ public class Skill1021 : SkillBase
 			this.m_EffectList[i].play();
 		}
 		// Waits on the first effect only.
-		while (this.m_EffectList[0].isPlaying)
+		while (this.m_EffectList.Count > 0 && this.m_EffectList[0].isPlaying)
 		{
 			yield return null;
 		}
