@@ -28,7 +28,7 @@ public class Skill1999 : SkillOnceDamage
         yield return StartCoroutine(m_FirstSelector.select());
         var target = m_FirstSelector.getTarget();
         // 対象が死んでいる場合、通常の対象に切り替える
-        if ( !target.isAlive )
+        if ( target == null || !target.isAlive )
         {
             target = selector.getTarget();
         }
