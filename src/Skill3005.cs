@@ -32,7 +32,7 @@ public class Skill3005 : SkillBase
         m_TargetChara = selector.getTarget( );
 
         // 移動できるスペースが無い場合、不発
-        if ( !isSelectIndex() )
+        if ( m_TargetChara == null || !isSelectIndex() )
         {
             yield return StartCoroutine(runIneffective());
             yield break;
