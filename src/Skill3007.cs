@@ -31,7 +31,7 @@ public class Skill3007 : SkillBase
         // The caster's attack target also gets the cost increase.
         var attackTarget = battleController.getExistCardData( actor.deck.targetIndex );
         // 攻撃対象のカードを追加
-        if(!attackTarget.isAlive)
+        if(attackTarget.isAlive)
         {
             targetList.Add( attackTarget );
         }
