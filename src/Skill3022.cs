@@ -84,8 +84,8 @@ public class Skill3022 : SkillBase {
 		for(int i = 0; i < m_EffectList.Count; i ++) {
 			m_EffectList[i].play();
 		}
-		// This waits only on the first effect, so at least one active target is needed.
-		while(m_EffectList[0].isPlaying) {
+		// This waits only on the first effect, when there is one.
+		while(m_EffectList.Count > 0 && m_EffectList[0].isPlaying) {
 			yield return 0;
 		}
 		for(int i = 0; i < m_EffectList.Count; i ++) {
