@@ -72,7 +72,7 @@ public class Skill3031 : SkillOnceDamage {
 		}
 
 		// This waits on the first effect only, and these effects are not destroyed here.
-		while(m_PreviousEffectList[0].isPlaying) {
+		while(m_PreviousEffectList.Count > 0 && m_PreviousEffectList[0].isPlaying) {
 			yield return 0;
 		}
 	}
