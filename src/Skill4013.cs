@@ -24,8 +24,8 @@ public class Skill4013 : SkillBase {
 		List<BattleChara> targets = this.selector.getTargetList();
 		// デッドとターンプレイヤーではない NPC は除く
 		for(int i = targets.Count - 1; i >= 0; i--) {
-			// A target is removed only if it is inactive and not on the turn player's side.
-			if(targets[i].isActive) { continue; }
+			// A target is removed if it is inactive or not on the turn player's side.
+			if(!targets[i].isActive) { targets.RemoveAt(i); continue; }
 			if(targets[i].isPlayer == battleController.isTurnPlayer) { continue; }
 			targets.RemoveAt(i);
 		}
