@@ -96,6 +96,7 @@ public class Skill4022 : SkillOnceDamage
 		yield return StartCoroutine(m_FirstAttackTarget.select());
 		BattleChara firstTarget = m_FirstAttackTarget.getTarget();
 		BattleCharaIndex firstIndex = new BattleCharaIndex(firstTarget.battlePosId);
+		m_PivotBattlePosId = firstTarget.battlePosId;
 		yield return StartCoroutine(runPrevious(firstTarget));
 		yield return StartCoroutine(runAttack(firstIndex));
 	}
