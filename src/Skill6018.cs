@@ -38,10 +38,11 @@ public class Skill6018 : SkillBase {
 
 		ef.play();
 
-		// This waits for the movie and any number effects to end; the copy is not destroyed here.
+		// This waits for the movie and any number effects to end; the copy is then destroyed.
 		while( ef.isPlaying ){
 			yield return 0;
 		}
+		Destroy( ef.gameObject );
 	}
 
 	// 効果処理
