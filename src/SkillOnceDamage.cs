@@ -106,7 +106,7 @@ public class SkillOnceDamage : SkillBase {
 		foreach ( LWFSkillSimple effect in m_EffectList ) {
 			effect.play();
 		}
-		while ( m_EffectList[ 0 ].isPlaying ) {
+		while ( ( m_EffectList.Count > 0 )&&( m_EffectList[ 0 ].isPlaying ) ) {
 			yield return 0;
 		}
 	}
