@@ -222,9 +222,9 @@ public abstract class SkillStackBase : MonoBehaviour
 			resource = Resources.Load (path);
 		}
 
-		// Instantiate runs before the null check, so a failed load is reported by the warning
-		// below only if Instantiate itself returns nothing.
-		var loadObj = Instantiate (resource) as GameObject;
+		// Instantiate runs only when the load succeeded, so a failed load is reported by the
+		// warning below.
+		var loadObj = resource != null ? Instantiate (resource) as GameObject : null;
 		if (loadObj == null) {
 			Debug.LogWarning ("Can't find effect : " + effectId);
 			return null;
