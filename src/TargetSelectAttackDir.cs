@@ -57,9 +57,9 @@ public class TargetSelectAttackDir : TargetSelectBase {
 		// 斜め移動
 		else {
 			// 攻撃対象にいる側から見た場合の攻撃者を起点としたカードの取得処理と同じ
-			for (	;
+			for (	int step = offset;
 					checkIndexOutRange ( offset ) == false;
-					offset += offset) {
+					offset += step) {
 				
 				dirCardList.Add ( battleController.getExistCardData ( targetPosId + offset ) );
 			}
