@@ -99,6 +99,7 @@ public class TargetSelectIndexMultiCircleSelect : TargetSelectBase {
 				}
 				if(l_CheckList[i][j]) {
 					this.m_TargetList.Add(l_Target);
+					this.m_IndexList.Add(tIndex);
 				}
 			}
 		}
