@@ -75,6 +75,7 @@ public class TargetSelectLargeMoveDirRange : TargetSelectBase {
 
 				if(target == null) {
 					target = chara;
+					sameList.Add(target);
 				} else {
 					if(chara.getMoveCount() == target.getMoveCount()) {
 						sameList.Add(chara);
