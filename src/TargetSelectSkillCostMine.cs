@@ -84,6 +84,9 @@ public class TargetSelectSkillCostMine : TargetSelectBase
 	
 		// The reference cost is taken from the caster's native skill and read once, before the
 		// loop.
+		if (null == skill.actor.skillNative) {
+			return;
+		}
 		int skillCost = skill.actor.skillNative.getManaCost();
 	
 		for(int i=0; i<targetList.Count; i++) {
