@@ -572,8 +572,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressTutorial.requestData	= req;
-		// onSuccess is accepted but never assigned, so this caller's handler is not invoked by
-		// this method. The same holds for the other tutorial progress requests below.
+		m_TutorialProgressTutorial.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressTutorial);
 		yield return StartCoroutine(request(apiList, null, false, false));
 	}
@@ -585,6 +584,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressFarmA.requestData	= req;
+		m_TutorialProgressFarmA.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressFarmA);
 		yield return StartCoroutine(request(apiList));
 	}
@@ -596,6 +596,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressFarmB.requestData	= req;
+		m_TutorialProgressFarmB.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressFarmB);
 		yield return StartCoroutine(request(apiList));
 	}
@@ -607,6 +608,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressFarmC.requestData	= req;
+		m_TutorialProgressFarmC.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressFarmC);
 		yield return StartCoroutine(request(apiList, null, false, false));
 	}
@@ -618,6 +620,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressDeck.requestData	= req;
+		m_TutorialProgressDeck.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressDeck);
 		yield return StartCoroutine(request(apiList, null, false, false));
 	}
@@ -629,6 +632,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressBattle.requestData	= req;
+		m_TutorialProgressBattle.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressBattle);
 		yield return StartCoroutine(request(apiList));
 	}
@@ -640,6 +644,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressEnd.requestData	= req;
+		m_TutorialProgressEnd.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressEnd);
 		yield return StartCoroutine(request(apiList));
 	}
@@ -651,6 +656,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_TutorialProgressHybrid.requestData	= req;
+		m_TutorialProgressHybrid.onPostSuccess	= onSuccess;
 		apiList.Add(m_TutorialProgressHybrid);
 		yield return StartCoroutine(request(apiList));
 	}
@@ -661,7 +667,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	public IEnumerator requestHomeTop(System.Action<HomeTopAPI.Response> onSuccess)
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
-		// Neither onSuccess nor any callback is passed on here.
+		m_HomeTop.onPostSuccess = onSuccess;
 		apiList.Add(m_HomeTop);
 		yield return StartCoroutine(request(apiList, null, false, false));
 	}
@@ -683,6 +689,7 @@ public class WebAPI : SingletonMono<WebAPI>
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
 		m_HomeOpenNotice.noticeId	= noticeId;
+		m_HomeOpenNotice.onPostSuccess	= onSuccess;
 		apiList.Add(m_HomeOpenNotice);
 		yield return StartCoroutine(request(apiList));
 	}
