@@ -33,6 +33,7 @@ public class WorldMapImageLoader : MonoBehaviour
 		// World 12 loads the bundle "WorldMap0012".
 		string filePath = "WorldMap" + i_WorldId.ToString( "0000" );
 		
+		m_RefAtlas = null;
 		yield return StartCoroutine( loadAssetBundle( GlobalDefine.dlcLoadPath, filePath,"WorldMap") );
 		
 		
@@ -42,8 +43,8 @@ public class WorldMapImageLoader : MonoBehaviour
 		}
 		
 		
-		// loadAssetBundle does not touch this on a failed download, so a value from an earlier
-		// call may remain.
+		// loadAssetBundle does not touch this on a failed download, so it stays null after
+		// being cleared above.
 		if( m_RefAtlas == null )
 		{
 			Debug.LogWarning( "Atlas Nothiong : " + filePath );
