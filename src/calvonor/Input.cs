@@ -43,7 +43,8 @@ namespace calvonor {
             else if (Input.GetButtonDown ("Fire1"))
             {
                 this.m_TouchStartPosition = this.position;
-                this.m_DeltaPosition = this.m_PrevPosition = this.m_TouchStartPosition;
+                this.m_PrevPosition = this.m_TouchStartPosition;
+                this.m_DeltaPosition = Vector3.zero;
                 this.m_FlickTime = 0;
             }
             else if (Input.GetButton ("Fire1"))
