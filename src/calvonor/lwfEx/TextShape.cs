@@ -89,6 +89,13 @@ namespace calvonor.lwfEx
                     }
                 }
 
+                if (word == '\n')
+                {
+                    text.Append(word);
+                    wordWidth = 0f;
+                    continue;
+                }
+
                 // A cached zero width is measured again. Measuring overwrites the mesh text until
                 // the final text is set below.
                 if (m_CharWidthList.ContainsKey(word) && (m_CharWidthList[word] > 0))
