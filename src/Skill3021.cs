@@ -76,9 +76,9 @@ public class Skill3021 : SkillBase {
 		for(int i = 0; i < m_EffectList.Count; i ++) {
 			m_EffectList[i].play();
 		}
-		// This waits on the first effect only. It assumes all effects share one length and that at
-		// least one active target exists, otherwise index 0 is out of range.
-		while(m_EffectList[0].isPlaying) {
+		// This waits on the first effect only, when there is one. It assumes all effects share one
+		// length.
+		while(m_EffectList.Count > 0 && m_EffectList[0].isPlaying) {
 			yield return 0;
 		}
 		for(int i = 0; i < m_EffectList.Count; i ++) {
