@@ -10,9 +10,9 @@ public class Skill1006 : SkillOnceDamage
 			return 0;
 		}
 		// Level scaled by 0.8 and truncated, e.g. level 10 gives 8.
-		int num = (int)((float)this.actor.cardData.lv * 0.8);
+		int scaledLv = (int)(this.actor.cardData.lv * 0.8);
 		// Mana cost times (20 + scaled level); e.g. cost 3 at level 10 gives 3 * 28 = 84.
-		int num2 = target.skillNative.getManaCost() * (20 + num);
-		return Mathf.Min(BattleDefine.ATTACK_MAX, num2);
+		int damage = target.skillNative.getManaCost() * (20 + scaledLv);
+		return Mathf.Min(BattleDefine.ATTACK_MAX, damage);
 	}
 }

@@ -154,31 +154,31 @@ public class Skill1009 : SkillBase
 	/// </summary>
 	private int getNewPosId(BattleChara chara)
 	{
-		int num;
+		int newPosId;
 		if (this.actor.isPlayer)
 		{
 			// E.g. with LINE_CHARA_NUM 3, cell 4 moves to 1, and cell 1 gives -2 so it stays.
-			num = chara.battlePosId - BattleDefine.LINE_CHARA_NUM;
-			if (num < 0)
+			newPosId = chara.battlePosId - BattleDefine.LINE_CHARA_NUM;
+			if (newPosId < 0)
 			{
 				return chara.battlePosId;
 			}
 		}
 		else
 		{
-			num = chara.battlePosId + BattleDefine.LINE_CHARA_NUM;
-			if (num >= BattleDefine.FIELD_SIZE)
+			newPosId = chara.battlePosId + BattleDefine.LINE_CHARA_NUM;
+			if (newPosId >= BattleDefine.FIELD_SIZE)
 			{
 				return chara.battlePosId;
 			}
 		}
 		// The reserved list stores destinations, so a card whose own move was refused still blocks
 		// nothing.
-		if (this.m_OstaclePosId.Contains(num))
+		if (this.m_OstaclePosId.Contains(newPosId))
 		{
 			return chara.battlePosId;
 		}
-		return num;
+		return newPosId;
 	}
 
 	/// <summary>

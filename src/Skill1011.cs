@@ -10,29 +10,29 @@ public class Skill1011 : SkillKnockBack
 	protected override bool isKnockBack()
 	{
 		// Column index then row index, assuming three cells per row.
-		int[] array = new int[]
+		int[] actorCell = new int[]
 		{
-			this.actor.battlePosId % 3,
-			this.actor.battlePosId / 3
+			this.actor.battlePosId % BattleDefine.LINE_CHARA_NUM,
+			this.actor.battlePosId / BattleDefine.LINE_CHARA_NUM
 		};
 		int battlePosId = this.m_NewTargetPosId = this.m_TargetChara.battlePosId;
-		int num = battlePosId - this.actor.battlePosId;
-		int num2 = Mathf.Abs(num);
+		int offset = battlePosId - this.actor.battlePosId;
+		int distance = Mathf.Abs(offset);
 		// Same-row neighbour: a middle-column actor cannot push sideways, because the target would
 		// leave the row or wrap.
-		if (num2 == 1)
+		if (distance == 1)
 		{
-			if (array[0] == 1)
+			if (actorCell[0] == 1)
 			{
 				return false;
 			}
 			// Pushes one more cell the same way, e.g. actor 0, target 1 becomes 2.
-			this.m_NewTargetPosId = battlePosId + num;
+			this.m_NewTargetPosId = battlePosId + offset;
 		}
 		else
 		{
 			// Otherwise pushes one row along, e.g. target 4 past actor 1 becomes 7.
-			this.m_NewTargetPosId = ((num >= 0) ? (battlePosId + 3) : (battlePosId - 3));
+			this.m_NewTargetPosId = ((offset >= 0) ? (battlePosId + BattleDefine.LINE_CHARA_NUM) : (battlePosId - BattleDefine.LINE_CHARA_NUM));
 			if (this.m_NewTargetPosId < 0 || this.m_NewTargetPosId >= BattleDefine.FIELD_SIZE)
 			{
 				return false;

@@ -34,11 +34,11 @@ public class Skill1022 : SkillOnceDamage
 		{
 			return 0;
 		}
-		int num = 0;
+		int attackTotal = 0;
 		for (int i = 0; i < targetList.Count; i++)
 		{
-			num += targetList[i].attack;
+			attackTotal += targetList[i].attack;
 		}
-		return num;
+		return attackTotal;
 	}
 }

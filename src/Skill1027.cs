@@ -33,25 +33,25 @@ public class Skill1027 : SkillATUp
 			{
 				return 0;
 			}
-			int num = 0;
+			int manaTotal = 0;
 			for (int i = 0; i < targetList.Count; i++)
 			{
 				BattleChara battleChara = targetList[i];
 				if (battleChara.skillNative != null)
 				{
-					num += battleChara.skillNative.getManaCost();
+					manaTotal += battleChara.skillNative.getManaCost();
 				}
 			}
 			// The +1 keeps the divisor at least 1, e.g. costs 2 and 3 at base rate 2 give attack *
 			// 2 / 6.
-			num++;
-			if (num <= 0)
+			manaTotal++;
+			if (manaTotal <= 0)
 			{
-				num = 1;
+				manaTotal = 1;
 			}
-			float num2 = this.m_BaseRate / (float)num;
-			int num3 = (int)((float)this.actor.attack * num2);
-			return Mathf.Min(BattleDefine.ATTACK_MAX, num3);
+			float rate = this.m_BaseRate / manaTotal;
+			int bonus = (int)(this.actor.attack * rate);
+			return Mathf.Min(BattleDefine.ATTACK_MAX, bonus);
 		}
 	}
 }

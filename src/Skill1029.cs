@@ -36,9 +36,9 @@ public class Skill1029 : SkillOnceDamage
 		{
 			return 0;
 		}
-		int num = (int)((float)this.actor.maxHp / this.m_MinimumDivideNum);
-		int num2 = (int)((float)this.actor.hp / this.m_DivideNum);
+		int maxHpDamage = (int)(this.actor.maxHp / this.m_MinimumDivideNum);
+		int hpDamage = (int)(this.actor.hp / this.m_DivideNum);
 		// E.g. max HP 1000 / 10 plus HP 600 / 4 gives 100 + 150 = 250, capped at ATTACK_MAX.
-		return Mathf.Min(num2 + num, BattleDefine.ATTACK_MAX);
+		return Mathf.Min(hpDamage + maxHpDamage, BattleDefine.ATTACK_MAX);
 	}
 }
