@@ -81,11 +81,11 @@ public class GachaGetSeed : ScreenBase
 		}
 		// A collider covering the screen on the same layer, so a tap outside any widget ends the
 		// screen once onClick is set.
-		GameObject gameObject = new GameObject("OutOfArea");
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.layer = base.gameObject.layer;
-		this.m_Collider = gameObject.AddComponent<OutOfAreaCollider>();
+		GameObject outOfArea = new GameObject("OutOfArea");
+		outOfArea.transform.parent = base.transform;
+		outOfArea.transform.localScale = Vector3.one;
+		outOfArea.layer = base.gameObject.layer;
+		this.m_Collider = outOfArea.AddComponent<OutOfAreaCollider>();
 	}
 
 	private void Start()
@@ -104,30 +104,30 @@ public class GachaGetSeed : ScreenBase
 			base.StartCoroutine(this.loadImageData(i));
 			i++;
 		}
-		int i2 = 0;
+		int iconIndex = 0;
 
-		while (i2 < this.m_IconImageList.Count)
+		while (iconIndex < this.m_IconImageList.Count)
 		{
-			if (i2 < this.m_CharaIdList.Count)
+			if (iconIndex < this.m_CharaIdList.Count)
 			{
 				// Icons appear in order, so a slow first bundle holds back the later ones even
 				// when they are ready.
-				while (this.m_IsLoading[i2])
+				while (this.m_IsLoading[iconIndex])
 				{
 					yield return 0;
 				}
-				this.m_IconImageList[i2].gameObject.SetActive(true);
-				this.m_IconImageList[i2].loadIconImage(this.m_CharaIdList[i2]);
+				this.m_IconImageList[iconIndex].gameObject.SetActive(true);
+				this.m_IconImageList[iconIndex].loadIconImage(this.m_CharaIdList[iconIndex]);
 			}
 			else
 			{
-				this.m_IconImageList[i2].gameObject.SetActive(false);
+				this.m_IconImageList[iconIndex].gameObject.SetActive(false);
 			}
-			i2++;
+			iconIndex++;
 		}
 
 		// Type 11 shows the character message; every other type shows the seed message.
-		if (this.m_GachaType == 0xb)
+		if (this.m_GachaType == GlobalDefine.GachaPatternType.MULTI)
 		{
 			this.m_WordsWindow.setupTextFromDefine("MSG_GACHA_GET_CHARA");
 		}

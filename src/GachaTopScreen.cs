@@ -38,10 +38,10 @@ public class GachaTopScreen : ScreenBase
 	{
 		base.Awake();
 		this.m_Footer = GameObject.Find("CommonFooterMenuSD.psd").GetComponent<FooterMenu>();
-		GameObject gameObject = base.transform.FindChild("Gacha/ScrollView").gameObject;
-		gameObject.AddComponent<ScrollViewAnchorSetter>();
-		gameObject.AddComponent<ScrollViewRepositioner>();
-		this.m_ScrollBar = gameObject.AddComponent<ScrollBarController>();
+		GameObject scrollView = base.transform.FindChild("Gacha/ScrollView").gameObject;
+		scrollView.AddComponent<ScrollViewAnchorSetter>();
+		scrollView.AddComponent<ScrollViewRepositioner>();
+		this.m_ScrollBar = scrollView.AddComponent<ScrollBarController>();
 		this.m_ScrollBar.atach();
 	}
 
@@ -67,27 +67,27 @@ public class GachaTopScreen : ScreenBase
 		DbGachaData[] gachas = i_Response.gachas;
 		// The scene object named "Item" is the template; it is hidden after copying, so
 		// setupScroll must run only once.
-		GameObject gameObject = GameObject.Find("Item");
-		Transform transform = gameObject.transform.parent;
-		float num = 0f;
+		GameObject template = GameObject.Find("Item");
+		Transform parent = template.transform.parent;
+		float offsetY = 0f;
 		for (int i = 0; i < gachas.Length; i++)
 		{
-			GameObject gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
-			gameObject2.name = "Gacha" + gachas[i].gacha_id;
-			gameObject2.transform.parent = transform;
-			gameObject2.transform.localScale = Vector3.one;
+			GameObject item = UnityEngine.Object.Instantiate(template) as GameObject;
+			item.name = "Gacha" + gachas[i].gacha_id;
+			item.transform.parent = parent;
+			item.transform.localScale = Vector3.one;
 			// Items stack downward: each one sits at minus the sum of earlier heights plus 40
 			// units per gap.
-			gameObject2.transform.localPosition = new Vector3(0f, -num);
-			GachaScrollItem gachaScrollItem = gameObject2.AddComponent<GachaScrollItem>();
+			item.transform.localPosition = new Vector3(0f, -offsetY);
+			GachaScrollItem gachaScrollItem = item.AddComponent<GachaScrollItem>();
 			gachaScrollItem.gachaDialog = this.m_GachaController.confirmDialog;
 			gachaScrollItem.setGachaData(gachas[i]);
 			this.m_GachaList.Add(gachaScrollItem);
 			// The height is read after setGachaData, because the ticket set changes how tall the
 			// item is.
-			num += gachaScrollItem.bounds.size.y + this.SCROLL_ITEM_SPACE;
+			offsetY += gachaScrollItem.bounds.size.y + this.SCROLL_ITEM_SPACE;
 		}
-		gameObject.SetActive(false);
+		template.SetActive(false);
 		this.m_ScrollBar.setAnchor();
 		this.m_ScrollBar.myScrollView.UpdateScrollbars(true);
 		this.m_ScrollBar.myScrollView.ResetPosition();
@@ -95,14 +95,14 @@ public class GachaTopScreen : ScreenBase
 
 	private void updateScrollView()
 	{
-		float num = 0f;
+		float offsetY = 0f;
 		for (int i = 0; i < this.m_GachaList.Count; i++)
 		{
 			// Positions are worked out again here because each item's height may have changed
 			// since the last show.
-			this.m_GachaList[i].transform.localPosition = new Vector3(0f, -num);
+			this.m_GachaList[i].transform.localPosition = new Vector3(0f, -offsetY);
 			this.m_GachaList[i].update();
-			num += this.m_GachaList[i].bounds.size.y + this.SCROLL_ITEM_SPACE;
+			offsetY += this.m_GachaList[i].bounds.size.y + this.SCROLL_ITEM_SPACE;
 		}
 		this.m_ScrollBar.myScrollView.UpdateScrollbars(true);
 	}

@@ -120,13 +120,13 @@ public class HomeBannerAutoScroll : MonoBehaviour
 		name = name.Replace("Banner", string.Empty);
 		// The centered index comes from the child's name; a name that is not "Banner" plus a
 		// number makes int.Parse throw.
-		int num = int.Parse(name);
+		int bannerNo = int.Parse(name);
 		this.timer = 0f;
-		if (num == this.nowBanner)
+		if (bannerNo == this.nowBanner)
 		{
 			return;
 		}
-		this.nowBanner = num;
+		this.nowBanner = bannerNo;
 	}
 
 	private void moveBanner(int no)
