@@ -102,7 +102,7 @@ public class CharaController : MonoBehaviour {
             m_Select = m_CharaSelectScreen.charaConfirmDialog.m_SelectCharaButton;
 
             m_Footer.setTutorialSprite(GlobalDefine.Scene.CHARA);
-            // Every footer button is disabled; only step 5 turns the party button back on.
+            // Every footer button is disabled; only step 5 turns the battle button back on.
             m_Footer.setColliderEnabled(false);
             m_TopScreen.startTutorial();
             m_EditDeckScreen.startTutorial();
@@ -177,12 +177,12 @@ public class CharaController : MonoBehaviour {
                 m_Parts[1].startMovie();
             };
             m_Tutorial[5].waitCallBack = () => {
-                m_Footer.setColliderEnabled(false // クエスト選択
-                                            , true // パーティ
-                                            , false // 所持
+                m_Footer.setColliderEnabled(false // ホーム
+                                            , true // クエスト
+                                            , false // キャラ
                                             , false // ガチャ
-                                            , false // ストア
-                                            , false // メダル
+                                            , false // ショップ
+                                            , false // 農場
                                             );
                 PartytrackUtil.sendEvent(PartytrackUtil.eEvent.TUTORIAL_PARTY);
             };

@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The farm's jobs from the start (issue 13): plant, see the growth, harvest, open a field with a deed,
-    /// the footer badge, the farm tutorial of a new account, and a card resting in the recovery house (issue 29).
+    /// The farm's jobs from the start: plant, see the growth, harvest, open a field with a deed,
+    /// the footer badge, the farm tutorial of a new account, and a card resting in the recovery house.
     /// </summary>
     public class FarmJobTests : Play
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The Home jobs (issue 12), each from the program's start: the title, HOME and its screens.</summary>
+    /// <summary>The Home jobs, each from the program's start: the title, HOME and its screens.</summary>
     public class HomeJobTests : Play
     {
         static GameServer.Account Account { get { return GameServer.Server.account; } }
