@@ -118,27 +118,20 @@ public class HomeBannerController : MonoBehaviour
 		
 		m_HomeBannerScroll.setup (homebannerList);
 
-		// When the scroll reports no scrolling, only the tap handlers are attached; no drag or arrow handlers.
-		if (!m_HomeBannerScroll.isScroll) {
-			for (int i = 0; i < homebannerList.Count; i++) {
-				homebannerList [i].setButtonEvent ((string url) => {
-					m_CommonWebView.load (url);
-					m_CommonWebView.open ();
-					m_SEPlayer.playTap ();
-				});
-			}
-			return;
-		}
-
-		m_HomeBannerScroll.moveFirstBanner ();
-
 		for (int i = 0; i < homebannerList.Count; i++) {
-			
 			homebannerList [i].setButtonEvent ((string url) => {
 				m_CommonWebView.load (url);
 				m_CommonWebView.open ();
 				m_SEPlayer.playTap ();
 			});
+		}
+
+		// When the scroll reports no scrolling, only the tap handlers are attached; no drag or arrow handlers.
+		if (!m_HomeBannerScroll.isScroll) { return; }
+
+		m_HomeBannerScroll.moveFirstBanner ();
+
+		for (int i = 0; i < homebannerList.Count; i++) {
 			
 			homebannerList [i].onDrag = (delta) => {
 				m_HomeBannerScroll.resetTimer ();
