@@ -61,8 +61,8 @@ public class AssetBundleDownLoader : MonoBehaviour
 			}
 			yield break;
 		}
-		// A non-zero server result selects the failure callback even though a download may already
-		// have run.
+		// A non-zero result (the server's, or the error code of a file given up) selects the failure
+		// callback even though a download may already have run.
 		if (result != 0) {
 			if (downLoadFailedCallback != null)
 				downLoadFailedCallback ();
@@ -131,7 +131,7 @@ public class AssetBundleDownLoader : MonoBehaviour
 			yield return 0;
 		}
 
-		if (dlcVersion > versionData.dlcVersion) {
+		if (result == 0 && dlcVersion > versionData.dlcVersion) {
 			versionData.dlcVersion = dlcVersion;
 		}
 		Debug.Log("DLC Version : " + versionData.dlcVersion);
@@ -147,6 +147,13 @@ public class AssetBundleDownLoader : MonoBehaviour
 
 	//リトライ
 	private void retry(string url, string fileName, int version, int count, int errorCode){
+		// Past AUTO_RETRY_COUNT the file is given up: it counts as finished so the wait ends, and
+		// result selects the failure callback.
+		if (count > GlobalDefine.AUTO_RETRY_COUNT) {
+			result = errorCode;
+			m_LoadDialog.addDownLoadCompletedContents();
+			return;
+		}
 		// The version is not forwarded to the retry, which always passes 0.
 		StartCoroutine(downloadAndSaveFromServer (url, fileName, 0, count));
 		Debug.LogWarning("RETRY COUNT " + count + ":" + url + "  Because:" + errorCode);

@@ -159,6 +159,23 @@ namespace Tests
         }
 
         [Fact]
+        public void J77_AFileTheServerDoesNotHoldEndsInTheDownloadErrorAndIsTriedAgainAtTheNextStart()
+        {
+            // listed in a folder, which the server stand-in does not serve (404)
+            GameServer.Server.DlcFiles = new[] { "1/old/Card00001Icon.unity3d" };
+            Run("tap Accept");
+            Run("tap TitleTopSD.psd");
+            Assert.Contains("Body : Tutorial download error.", Screen());
+            Run("tap confirmDialog/Ok/OkSmall");
+            Assert.Equal("TITLE", Run("scene"));
+
+            // the version was not raised: the file is listed again once the server holds it
+            GameServer.Server.DlcFiles = new[] { "1/Card00001Icon.unity3d" };
+            Run("tap TitleTopSD.psd");
+            Assert.Contains("Body : Dlc completed.", Screen());
+        }
+
+        [Fact]
         public void J81_StaminaRegeneratesOnePointEach300SecondsUpToTheCap()
         {
             int cap = 0;
