@@ -8,10 +8,7 @@ using MsgPack.Serialization;
 /// </summary>
 public class SessionEndAPI : BaseAPI
 {
-	/// <summary>
-	/// The path is the same as in SessionStartAPI.
-	/// </summary>
-	private static readonly string END_POINT = "/session/start";
+	private static readonly string END_POINT = "/session/end";
 
 	protected override void Awake()
 	{

@@ -30,7 +30,7 @@ namespace Tests
         string Log() { return File.ReadAllText(Path.Combine(DataDir, "player.log")); }
 
         [Fact]
-        public void J73_ARegisteredPlayerStartsASessionAndPausingSendsTheEndToTheSamePath()
+        public void J73_ARegisteredPlayerStartsASessionAndPausingEndsIt()
         {
             StartFinishedAccount();
             // one at registration, one when the restarted program opens with a user id
@@ -38,7 +38,8 @@ namespace Tests
 
             Pause(true);
 
-            Assert.Equal(3, Account.sessions);
+            Assert.Equal(2, Account.sessions);
+            Assert.Equal(1, Account.sessionEnds);
         }
 
         [Fact]

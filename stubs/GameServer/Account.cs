@@ -34,7 +34,7 @@ namespace GameServer
         public HashSet<string> usedTransactions = new HashSet<string>();
         public bool invited;
         public SortedSet<DateTime> rankingWeeks = new SortedSet<DateTime>();   // the weeks (their Monday) in which the player scored in the weekly ranking, until its reward is sent
-        public int sessions;                       // session requests of this account (start, and the end sent to the same path)
+        public int sessions, sessionEnds;          // session starts and ends of this account
         public string transferPassword;
         public DateTime transferValidAt;
         int m_NextCard = 1;

@@ -55,7 +55,10 @@ namespace GameServer
             bool get = c.verb == "GET";
             // requests that need no account
             if (p == "dns") return new DnsHostAPI.Response { host = DnsHost };
-            if (p == "session/start") { if (account != null && c.headers.ContainsKey("vege_authorization_id") && c.headers["vege_authorization_id"] == UserId) account.sessions++; return new BaseAPI.ResponseBase(); }
+            if (p == "session/start" || p == "session/end") {
+                if (account != null && c.headers.ContainsKey("vege_authorization_id") && c.headers["vege_authorization_id"] == UserId) { if (p == "session/start") account.sessions++; else account.sessionEnds++; }
+                return new BaseAPI.ResponseBase();
+            }
             if (p == "system/time") return new SystemTimeAPI.Response();
             if (p.StartsWith("version/dlc")) return new VersionDlcAPI.Response { dlc_list = DlcFiles.Where(f => int.Parse(f.Split('/')[0]) > c.Int(2)).ToArray() };
             if (p == "title/top") return new TitleTopAPI.Response { is_enable_tapjoy = EnableTapjoy, limit_card_slot = GlobalDefine.CARD_MAX_CAP, max_user_lv = MasterData.MaxLevel() };
