@@ -112,7 +112,7 @@ public class AssetBundleManager : calvonor.SingletonMono<AssetBundleManager> {
 	/// <param name="type">Type.</param>
 	public IEnumerator downloadAssetBundle( string url, string bundleName, Type type){
 		// A bundle already in the pool is not downloaded again; a reference whose download failed
-		// (www null) is waited on instead.
+		// (www null) is waited on and loaded again.
 		if(bundlePool.ContainsKey(bundleName))
 		{
 			if( bundlePool[bundleName].www == null ){

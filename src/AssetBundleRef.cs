@@ -104,8 +104,7 @@ public class AssetBundleRef {
 			}
 			yield return 0;
 		}
-		// Calling the coroutine without StartCoroutine creates an iterator that never runs.
-		downloadAssetBundle();
+		yield return downloadAssetBundle();
 		yield break;	
 	}
 	

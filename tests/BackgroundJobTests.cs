@@ -139,15 +139,21 @@ namespace Tests
         {
             GameServer.Server.DlcFiles = new[] { "1/Card00001Icon.unity3d", "1/CommonShader.unity3d" };
             Run("tap Accept");
+            // asked for before the content came: the icon's file is not there yet
+            var bundles = AssetBundleManager.instance;
+            bundles.StartCoroutine(bundles.downloadAndLoadAssetForCard(1, AssetBundleManager.ImageType.Icon, typeof(GameObject)));
+            Run("wait 1");
             Run("tap TitleTopSD.psd");
             Assert.Contains("Body : Dlc completed.", Screen());
+            bundles.StartCoroutine(bundles.downloadAndLoadAssetForCard(1, AssetBundleManager.ImageType.Icon, typeof(GameObject)));
+            Run("wait 1");
+            Assert.NotNull(bundles.getAssetFromPool("Card00001IconIcon", typeof(GameObject)));
             Run("tap smallConfirmDialog/Ok/OkSmall");
             Assert.Equal("TUTORIAL", Run("scene"));
             Assert.True(File.Exists(Path.Combine(GlobalDefine.dlcSavePath, "Card00001Icon.unity3d")));
             Assert.True(AtlasResolutionManager.findComponent().checkDowloadCompleted());
             Assert.True(LWFDLCLoader.findComponent().checkDowloadCompleted());
 
-            var bundles = AssetBundleManager.instance;
             bundles.StartCoroutine(bundles.downloadAndLoadAssetForCard(1, AssetBundleManager.ImageType.Icon, typeof(GameObject)));
             Run("wait 1");
 
