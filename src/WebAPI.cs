@@ -675,9 +675,10 @@ public class WebAPI : SingletonMono<WebAPI>
 	/// <summary>
 	/// ログインボーナスTOPのリクエスト
 	/// </summary>
-	public IEnumerator requestHomeLoginBonus(System.Action<HomeTopAPI.Response> onSuccess)
+	public IEnumerator requestHomeLoginBonus(System.Action<HomeLoginBonusAPI.Response> onSuccess)
 	{
 		List<BaseAPI> apiList = new List<BaseAPI>();
+		m_HomeLoginBonus.onPostSuccess = onSuccess;
 		apiList.Add(m_HomeLoginBonus);
 		yield return StartCoroutine(request(apiList, null, false, false));
 	}
